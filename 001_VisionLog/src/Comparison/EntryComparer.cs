@@ -1,0 +1,97 @@
+using System;
+using System.Collections;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+
+namespace VisionLog.Comparison {
+  internal static class EntryComparer {
+    internal static int CompareEntries(VisionLog.Entry @this, VisionLog.Entry obj, int n, Microsoft.FSharp.Core.Unit unitVar) {
+      if(n > 0) {
+        return n;
+      }
+      
+      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.Note, obj.Note);
+      if(noteResult < 0) {
+        return noteResult;
+      }
+      
+      if(noteResult > 0) {
+        return noteResult;
+      }
+      
+      int measurementsResult;
+      IComparer comparer = LanguagePrimitives.GenericComparer;
+      FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> leftMeasurements = @this.Measurements;
+      FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> rightMeasurements = obj.Measurements;
+      measurementsResult = leftMeasurements.CompareTo((object)rightMeasurements, comparer);
+      if(measurementsResult < 0) {
+        return measurementsResult;
+      }
+      
+      if(measurementsResult > 0) {
+        return measurementsResult;
+      }
+      
+      comparer = LanguagePrimitives.GenericComparer;
+      int customResult;
+      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomEntries;
+      FSharpList<VisionLog.CustomEntryData> rightCustom = obj.CustomEntries;
+      customResult = leftCustom.CompareTo((object)rightCustom, comparer);
+      if(customResult < 0) {
+        return customResult;
+      }
+      
+      if(customResult > 0) {
+        return customResult;
+      }
+      
+      comparer = LanguagePrimitives.GenericComparer;
+      FSharpList<string> leftTags = @this.Tags;
+      FSharpList<string> rightTags = obj.Tags;
+      return leftTags.CompareTo((object)rightTags, comparer);
+    }
+    
+    internal static int CompareEntriesWithComparer(System.Collections.IComparer comp, VisionLog.Entry @this, VisionLog.Entry objTemp, int n, Microsoft.FSharp.Core.Unit unitVar) {
+      if(n > 0) {
+        return n;
+      }
+      
+      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.Note, objTemp.Note);
+      if(noteResult < 0) {
+        return noteResult;
+      }
+      
+      if(noteResult > 0) {
+        return noteResult;
+      }
+      
+      int measurementsResult;
+      FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> leftMeasurements = @this.Measurements;
+      FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> rightMeasurements = objTemp.Measurements;
+      measurementsResult = leftMeasurements.CompareTo((object)rightMeasurements, comp);
+      if(measurementsResult < 0) {
+        return measurementsResult;
+      }
+      
+      if(measurementsResult > 0) {
+        return measurementsResult;
+      }
+      
+      int customResult;
+      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomEntries;
+      FSharpList<VisionLog.CustomEntryData> rightCustom = objTemp.CustomEntries;
+      customResult = leftCustom.CompareTo((object)rightCustom, comp);
+      if(customResult < 0) {
+        return customResult;
+      }
+      
+      if(customResult > 0) {
+        return customResult;
+      }
+      
+      FSharpList<string> leftTags = @this.Tags;
+      FSharpList<string> rightTags = objTemp.Tags;
+      return leftTags.CompareTo((object)rightTags, comp);
+    }
+  }
+}

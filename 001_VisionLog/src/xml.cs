@@ -1,0 +1,429 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using FSharp.Data.Runtime;
+using FSharp.Data.Runtime.BaseTypes;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+
+namespace VisionLog {
+
+[CompilationMapping(SourceConstructFlags.Module)]
+public static partial class Xml
+{
+  internal static a errorf<a, T>(PrintfFormat<a, Unit, string, T> s)
+  {
+    return PrintfModule.PrintFormatToStringThen(FSharpFunc<string, T>.FromConverter(x => throw new XmlImportException(x)), s);
+  }
+  internal static EyeSide importEyeSide(string s)
+  {
+    if (string.Equals(s, "L")){return EyeSide.Left;}
+    else {if (string.Equals(s, "R")){return EyeSide.Right;}
+    else {return errorf(new PrintfFormat<FSharpFunc<string, EyeSide>, Unit, string, EyeSide, string>("String %s is not a valid eye side; must be L or R).")).Invoke(s);}}
+  }
+  internal static FSharpList<CustomData> importCustomDataList(XmlElement[] elements)
+  {
+    return ArrayModule.ToList(Array.ConvertAll(elements ?? throw new ArgumentNullException("array"), importCustomData));
+  }
+  internal static Tuple<EyeSide, Measurement, FSharpList<CustomData>> importAutorefraction(XmlElement xml)
+  {
+    FSharpOption<string> device = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "device"));
+    FSharpOption<string> mode = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "mode"));
+    FSharpOption<bool> use6mHorizonOpt = TextRuntime.ConvertBoolean(XmlRuntime.TryGetAttribute(xml, "use6mHorizon"));
+    bool use6mHorizon = use6mHorizonOpt == null ? false : use6mHorizonOpt.Value;
+    Autorefraction autorefraction = new Autorefraction(device, mode, use6mHorizon,
+      refractionFromParams(TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "sph")),
+      TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "cyl")),
+      TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "A"))));
+    FSharpOption<string> eye = XmlRuntime.TryGetAttribute(xml, "eye");
+    return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(eye), eye)),
+      Measurement.NewAutorefraction(autorefraction),
+      importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
+  }
+  internal static AcuityResultType importAcuityResultType(FSharpOption<string> _arg1)
+  {
+    if (_arg1 != null) {
+      string c = _arg1.Value;
+      if (string.Equals(c, "Decimal")){return AcuityResultType.Decimal;}
+      else {if (string.Equals(c, "LogMAR")){return AcuityResultType.LogMAR;}
+      else {if (string.Equals(c, "ImperialSnellen20")){return AcuityResultType.ImperialSnellen20;}
+      else {if (string.Equals(c, "MetricSnellen6")){return AcuityResultType.MetricSnellen6;}
+      else {string typetext = c;return errorf(new PrintfFormat<FSharpFunc<string, AcuityResultType>, Unit, string, AcuityResultType, string>("Unknown acuity result type %s")).Invoke(typetext);}}}}
+    }
+    else {return AcuityResultType.Undefined;}
+  }
+  internal static AcuityResult tryImportAcuityResult(FSharpOption<string> rawType, FSharpOption<string> rawResult)
+  {
+    AcuityResultType ty = importAcuityResultType(rawType);
+    if (ty.IsUndefined && rawResult != null) {
+      return errorf(new PrintfFormat<FSharpFunc<string, AcuityResult>, Unit, string, AcuityResult, string>("Encountered acuity result without type. Result text: %s")).Invoke(rawResult.Value);
+    }
+    FSharpOption<AcuityResult> result = LogModule.tryReadAcuityResult(ty, rawResult);
+    if (result != null) {
+      return result.Value;
+    }
+    return errorf(new PrintfFormat<FSharpFunc<AcuityResultType, FSharpFunc<FSharpOption<string>, AcuityResult>>, Unit, string, AcuityResult, Tuple<AcuityResultType, FSharpOption<string>>>("Failed to parse acuity data: %A %A")).Invoke(ty).Invoke(rawResult);
+  }
+  internal static Tuple<EyeSide, Measurement, FSharpList<CustomData>> importAcuityTest(XmlElement xml)
+  {
+    AcuityResult result = tryImportAcuityResult(TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "acuityType")), TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "acuityResult")));
+    bool hasResult = !result.Equals(AcuityResult.NewNoResult(AcuityResultType.Undefined), LanguagePrimitives.GenericEqualityComparer);
+    FSharpOption<decimal> logMAR = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "logMAR"));
+    AcuityResult acuityResult;
+    if (logMAR != null && hasResult) {
+      acuityResult = errorf(new PrintfFormat<AcuityResult, Unit, string, AcuityResult, Unit>("Acuity is set in both the deprecated logMAR attribute and its replacement."));
+    }
+    else if (logMAR == null) {
+      acuityResult = result;
+    }
+    else {
+      acuityResult = AcuityResult.NewLogMAR(logMAR.Value);
+    }
+    FSharpOption<bool> expertTest = TextRuntime.ConvertBoolean(XmlRuntime.TryGetAttribute(xml, "expertTest"));
+    AcuityTest acuitytest = new AcuityTest(
+      refractionFromParams(TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "sph")), TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "cyl")), TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "A"))),
+      acuityResult,
+      expertTest != null && expertTest.Value);
+    FSharpOption<string> eyesidetextOpt = XmlRuntime.TryGetAttribute(xml, "eye");
+    return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(eyesidetextOpt), eyesidetextOpt)),
+      Measurement.NewAcuityTest(acuitytest),
+      importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
+  }
+  internal static Tuple<EyeSide, Measurement, FSharpList<CustomData>> importFocusReach(XmlElement xml)
+  {
+    FSharpOption<string> target = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "target"));
+    FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(xml, "cm");
+    decimal cm = TextRuntime.GetNonOptionalValue<decimal>("Attribute cm", TextRuntime.ConvertDecimal("", matchValue), matchValue);
+    decimal locdist = cm * 0.01M;
+    FSharpOption<decimal> matchValue_1 = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensSph"));
+    decimal sph = matchValue_1 == null ? 0M : matchValue_1.Value;
+    FSharpOption<decimal> matchValue_2 = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensCyl"));
+    decimal cyl = matchValue_2 == null ? 0M : matchValue_2.Value;
+    FocusReachTest focusreachtest = new FocusReachTest(target, locdist, sph, cyl);
+    FSharpOption<string> matchValue_3 = XmlRuntime.TryGetAttribute(xml, "eye");
+    return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(matchValue_3), matchValue_3)),
+      Measurement.NewFocusReach(focusreachtest),
+      importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
+  }
+  internal static Tuple<EyeSide, Measurement, FSharpList<CustomData>> importAxialLength(XmlElement xml)
+  {
+    FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(xml, "samples");
+    FSharpOption<FSharpList<decimal>> s = LogModule.tryParseAxialLengthSamples(TextRuntime.GetNonOptionalValue<string>("Attribute samples", TextRuntime.ConvertString(matchValue), matchValue));
+    FSharpList<decimal> result;
+    if (s == null) {
+      FSharpOption<string> matchValue_1 = XmlRuntime.TryGetAttribute(xml, "samples");
+      result = errorf(new PrintfFormat<FSharpFunc<string, FSharpList<decimal>>, Unit, string, FSharpList<decimal>, string>("Encountered invalid AxialLength samples string: \"%s\"")).Invoke(TextRuntime.GetNonOptionalValue<string>("Attribute samples", TextRuntime.ConvertString(matchValue_1), matchValue_1));
+    } else {
+      result = s.Value;
+    }
+    FSharpList<decimal> s_1 = result;
+    FSharpOption<string> matchValue_2 = XmlRuntime.TryGetAttribute(xml, "eye");
+    return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(matchValue_2), matchValue_2)),
+      Measurement.NewAxialLength(new AxialLengthSet(TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "device")), s_1)),
+      importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
+  }
+  private static IEnumerable<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> importMeasurements(XmlElement xml)
+  {
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> m in Array.ConvertAll(XmlRuntime.ConvertArray(xml, "AutoScan", new Func<XmlElement, XmlElement>(t => t)) ?? throw new ArgumentNullException("array"), importAutorefraction)) {
+      yield return m;
+    }
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> m in Array.ConvertAll(XmlRuntime.ConvertArray(xml, "AcuityTest", new Func<XmlElement, XmlElement>(t => t)) ?? throw new ArgumentNullException("array"), importAcuityTest)) {
+      yield return m;
+    }
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> m in Array.ConvertAll(XmlRuntime.ConvertArray(xml, "FocusReach", new Func<XmlElement, XmlElement>(t => t)) ?? throw new ArgumentNullException("array"), importFocusReach)) {
+      yield return m;
+    }
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> m in Array.ConvertAll(XmlRuntime.ConvertArray(xml, "AxialLength", new Func<XmlElement, XmlElement>(t => t)) ?? throw new ArgumentNullException("array"), importAxialLength)) {
+      yield return m;
+    }
+  }
+  internal static Entry importEntry(XmlElement xml)
+  {
+    FSharpOption<DateTimeOffset> matchValue = TextRuntime.ConvertDateTimeOffset("", XmlRuntime.TryGetAttribute(xml, "dateTimeOffset"));
+    FSharpOption<string> matchValue_1 = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "dateTimeLocal"));
+    DateTimeOffset ec;
+    if (matchValue != null &&
+      matchValue_1 != null &&
+      DateTime.Parse(matchValue_1.Value) == matchValue.Value.DateTime) {
+      ec = matchValue.Value;
+    }
+    else if (matchValue == null && matchValue_1 != null) {
+      DateTime dt = DateTime.Parse(matchValue_1.Value);
+      ec = new DateTimeOffset(dt, TimeZone.CurrentTimeZone.GetUtcOffset(dt));
+    }
+    else if (matchValue != null && matchValue_1 == null) {
+      ec = matchValue.Value;
+    }
+    else if (matchValue != null) {
+      ec = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with conflicting dateTimeLocal and dateTimeOffset."));
+    }
+    else {
+      ec = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with neither of the dateTime attributes set."));
+    }
+    FSharpOption<string> location = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "location"));
+    FSharpList<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> measurements = SeqModule.ToList(importMeasurements(xml));
+    XmlElement[] customEntryElements = XmlRuntime.ConvertArray(xml, "CustomEntryData", new Func<XmlElement, XmlElement>(t => t));
+    CustomEntryData[] customEntryData = Array.ConvertAll(customEntryElements ?? throw new ArgumentNullException("array"), importCustomEntryData);
+    return new Entry(ec, location, measurements, ArrayModule.ToList(customEntryData),
+      ArrayModule.ToList(XmlRuntime.ConvertArray(xml, "Comment", new Func<XmlElement, string>(t => {
+        FSharpOption<string> value = XmlRuntime.TryGetValue(t);
+        return TextRuntime.GetNonOptionalValue<string>("Value", TextRuntime.ConvertString(value), value);
+      }))));
+  }
+  internal static XmlElement requireValidRoot(XmlElement xmlChoice)
+  {
+    XmlElement result;
+    try {
+      FSharpOption<XmlElement> x = XmlRuntime.ConvertAsName(xmlChoice, "VisionLog", new Func<XmlElement, XmlElement>(t => t));
+      if (x == null) {
+        result = errorf(new PrintfFormat<XmlElement, Unit, string, XmlElement, Unit>("Invalid XML root; must be VisionLog."));
+      } else {
+        result = x.Value;
+      }
+    } catch (System.Xml.XmlException data) {
+      result = errorf(new PrintfFormat<FSharpFunc<string, XmlElement>, Unit, string, XmlElement, string>("Encountered XmlException when parsing file. Message: %s")).Invoke(data.Message);
+    }
+    return result;
+  }
+  internal static FSharpMap<DateTimeOffset, Entry> MergeEntriesByDate(XmlElement root, FSharpList<Entry> remaining, FSharpMap<DateTimeOffset, Entry> acc)
+  {
+    while (remaining.TailOrNull != null) {
+      FSharpList<Entry> tail = remaining.TailOrNull;
+      Entry head = remaining.HeadOrDefault;
+      if (MapModule.ContainsKey(head.DateTime, acc)) {
+        FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(root, "formatVersion");
+        string s = TextRuntime.GetNonOptionalValue<string>("Attribute formatVersion", TextRuntime.ConvertString(matchValue), matchValue);
+        if (string.Equals(s, "") || string.Equals(s, "0.1.1")) {
+          FSharpOption<Entry> matchValue_1 = EntryModule.tryMerge(acc[head.DateTime], head);
+          if (matchValue_1 == null) {
+            return errorf(new PrintfFormat<FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, string>("Format version upgrade failed, as more than one entry for dateTime %s exists, with different locations.")).Invoke(head.DateTime.ToString("s"));
+          }
+          acc = acc.Add(head.DateTime, matchValue_1.Value);
+        } else {
+          return errorf(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, Tuple<string, string>>("dateTime %s is present in more than one entry. This is forbidden since version 0.1.2 of visionlog.xsd. Specified version: %s")).Invoke(head.DateTime.ToString("s")).Invoke(s);
+        }
+      } else {
+        acc = acc.Add(head.DateTime, head);
+      }
+      remaining = tail;
+    }
+    return acc;
+  }
+  internal static Log importLogFromXmlChoice(XmlElement xmlChoice)
+  {
+    XmlElement xml = requireValidRoot(xmlChoice);
+    FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(xml, "formatVersion");
+    string s = TextRuntime.GetNonOptionalValue<string>("Attribute formatVersion", TextRuntime.ConvertString(matchValue), matchValue);
+    if (!(string.Equals(s, "") || string.Equals(s, "0.1.1") || string.Equals(s, "0.1.2"))) {
+      errorf(new PrintfFormat<FSharpFunc<string, Unit>, Unit, string, Unit, string>("Unsupported input version of the visionlog.xsd format: %s")).Invoke(s);
+    }
+    FSharpOption<string> personText = XmlRuntime.TryGetAttribute(xml, "person");
+    string person = TextRuntime.GetNonOptionalValue<string>("Attribute person", TextRuntime.ConvertString(personText), personText);
+    XmlElement[] entryElements = XmlRuntime.ConvertArray(xml, "Entry", new Func<XmlElement, XmlElement>(t => t));
+    Entry[] entries = Array.ConvertAll(entryElements ?? throw new ArgumentNullException("array"), importEntry);
+    return new Log(person, MergeEntriesByDate(xml, ArrayModule.ToList(entries), MapModule.Empty<DateTimeOffset, Entry>()));
+  }
+  internal static FSharpOption<string> exportAcuityResultType(AcuityResultType _arg1)
+  {
+    if (_arg1.IsDecimal) {
+      return FSharpOption<string>.Some("Decimal");
+    }
+    else if (_arg1.IsLogMAR) {
+      return FSharpOption<string>.Some("LogMAR");
+    }
+    else if (_arg1.IsImperialSnellen20) {
+      return FSharpOption<string>.Some("ImperialSnellen20");
+    }
+    else if (_arg1.IsMetricSnellen6) {
+      return FSharpOption<string>.Some("MetricSnellen6");
+    }
+    else {
+      return null;
+    }
+  }
+  internal static Tuple<FSharpOption<string>, FSharpOption<string>> exportAcuityResult(AcuityResult result)
+  {
+    FSharpOption<string> item;
+    AcuityResultType item1;
+    if (result.IsDecimal) {
+      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.Decimal)result).Item));
+      item1 = AcuityResultType.Decimal;
+    }
+    else if (result.IsLogMAR) {
+      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.LogMAR)result).Item));
+      item1 = AcuityResultType.LogMAR;
+    }
+    else if (result.IsImperialSnellen20) {
+      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.ImperialSnellen20)result).Item));
+      item1 = AcuityResultType.ImperialSnellen20;
+    }
+    else if (result.IsMetricSnellen6) {
+      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.MetricSnellen6)result).Item));
+      item1 = AcuityResultType.MetricSnellen6;
+    }
+    else {
+      item = null;
+      item1 = ((AcuityResult.NoResult)result).Item;
+    }
+    return new Tuple<FSharpOption<string>, FSharpOption<string>>(exportAcuityResultType(item1), item);
+  }
+  [CompilationMapping(SourceConstructFlags.Value)]
+  internal static FSharpFunc<FSharpList<CustomData>, XmlElement[]> exportCustomDataList => global::VisionLog.Comparison.XmlFormatters.Xml.ListToXmlConverter;
+  [CompilationMapping(SourceConstructFlags.Value)]
+  internal static FSharpFunc<CustomData[], XmlElement[]> CustomDataArrayExport => global::VisionLog.Comparison.XmlFormatters.Xml.ArrayToXmlConverter;
+  internal static XmlElement ExportCustomData(CustomData d)
+  {
+    string s = d.Key;
+    FSharpOption<string> v1 = d.Value;
+    XmlElement r = XmlRuntime.CreateRecord("CustomData",
+      new[] { new Tuple<string, object>("key", s), new Tuple<string, object>("value", v1) },
+      new Tuple<string, object>[0], "");
+    return r;
+  }
+  internal static XElement exportEntryToXElement(Entry entry)
+  {
+    FSharpOption<string> empty = null;
+    FSharpOption<DateTimeOffset> posstr = FSharpOption<DateTimeOffset>.Some(entry.DateTime);
+    FSharpOption<string> matchValue = entry.Location;
+    XmlElement[] emptyArray1 = new XmlElement[0];
+    XmlElement[] emptyArray2 = new XmlElement[0];
+    XmlElement[] emptyArray3 = new XmlElement[0];
+    XmlElement[] emptyArray4 = new XmlElement[0];
+    XmlElement[] emptyArray5 = new XmlElement[0];
+    string[] emptyArray6 = new string[0];
+    XmlElement r = XmlRuntime.CreateRecord("Entry",
+      new[] {
+        new Tuple<string, object>("dateTimeLocal", empty),
+        new Tuple<string, object>("dateTimeOffset", posstr),
+        new Tuple<string, object>("location", matchValue) },
+      new[] {
+        new Tuple<string, object>("AcuityTest", emptyArray1),
+        new Tuple<string, object>("AutoScan", emptyArray2),
+        new Tuple<string, object>("FocusReach", emptyArray3),
+        new Tuple<string, object>("AxialLength", emptyArray4),
+        new Tuple<string, object>("CustomEntryData", emptyArray5),
+        new Tuple<string, object>("Comment", emptyArray6) },
+      "");
+    XElement xel = r.XElement;
+    foreach (string s in entry.Comments) {
+      xel.Add(new XElement(XName.Get("Comment"), s));
+    }
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> s in entry.Measurements) {
+      EyeSide eyesideOPT = s.Item1;
+      Measurement measureOPT = s.Item2;
+      XmlElement[] data_1 = exportCustomDataList.Invoke(s.Item3);
+      string eyeeye = eyesideOPT.IsRight ? "R" : "L";
+      XmlElement v_20;
+      if (measureOPT.IsAutorefraction) {
+        Autorefraction v_21 = ((Measurement.Autorefraction)measureOPT).Item;
+        Refraction v_22 = v_21.Refraction;
+        FSharpOption<bool> booleanManipulate_1 = v_21.Use6mHorizon ? FSharpOption<bool>.Some(true) : null;
+        v_20 = XmlRuntime.CreateRecord("AutoScan",
+          new[] {
+            new Tuple<string, object>("device", v_21.Device),
+            new Tuple<string, object>("eye", eyeeye),
+            new Tuple<string, object>("mode", v_21.Mode),
+            new Tuple<string, object>("sph", exportDiopters(v_22.Sph)),
+            new Tuple<string, object>("cyl", exportDiopters(v_22.Cyl)),
+            new Tuple<string, object>("A", v_22.Axis),
+            new Tuple<string, object>("use6mHorizon", booleanManipulate_1) },
+          new[] { new Tuple<string, object>("CustomData", data_1) },
+          "");
+      } else if (measureOPT.IsFocusReach) {
+        FocusReachTest v_23 = ((Measurement.FocusReach)measureOPT).Item;
+        v_20 = XmlRuntime.CreateRecord("FocusReach",
+          new[] {
+            new Tuple<string, object>("target", v_23.Target),
+            new Tuple<string, object>("eye", eyeeye),
+            new Tuple<string, object>("lensSph", exportDiopters(v_23.LensSph)),
+            new Tuple<string, object>("lensCyl", exportDiopters(v_23.LensCyl)),
+            new Tuple<string, object>("cm", v_23.Distance / 0.01M) },
+          new[] { new Tuple<string, object>("CustomData", data_1) },
+          "");
+      } else if (measureOPT.IsAxialLength) {
+        AxialLengthSet v_24 = ((Measurement.AxialLength)measureOPT).Item;
+        string samples = string.Join("; ", v_24.Samples.Select(sample => PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(sample / 0.001M)));
+        v_20 = XmlRuntime.CreateRecord("AxialLength",
+          new[] {
+            new Tuple<string, object>("device", v_24.Device),
+            new Tuple<string, object>("eye", eyeeye),
+            new Tuple<string, object>("samples", samples) },
+          new[] { new Tuple<string, object>("CustomData", data_1) },
+          "");
+      } else {
+        AcuityTest v_8 = ((Measurement.AcuityTest)measureOPT).Item;
+        Refraction v_9 = v_8.Refraction;
+        Tuple<FSharpOption<string>, FSharpOption<string>> matchValue_6 = exportAcuityResult(v_8.Result);
+        FSharpOption<bool> booleanManipulate = v_8.ExpertTest ? FSharpOption<bool>.Some(true) : null;
+        FSharpOption<decimal> logMAR = null;
+        v_20 = XmlRuntime.CreateRecord("AcuityTest",
+          new[] {
+            new Tuple<string, object>("eye", eyeeye),
+            new Tuple<string, object>("sph", exportDiopters(v_9.Sph)),
+            new Tuple<string, object>("cyl", exportDiopters(v_9.Cyl)),
+            new Tuple<string, object>("A", v_9.Axis),
+            new Tuple<string, object>("logMAR", logMAR),
+            new Tuple<string, object>("acuityType", matchValue_6.Item1),
+            new Tuple<string, object>("acuityResult", matchValue_6.Item2),
+            new Tuple<string, object>("expertTest", booleanManipulate) },
+          new[] { new Tuple<string, object>("CustomData", data_1) },
+          "");
+      }
+      xel.Add(v_20.XElement);
+    }
+    foreach (CustomEntryData v_33 in entry.CustomEntryData) {
+      FSharpOption<string> data = OptionModule.Map(FSharpFunc<EyeSide, string>.FromConverter(side => side.IsRight ? "R" : "L"), v_33.Eye);
+      XmlElement value = XmlRuntime.CreateRecord("CustomEntryData",
+        new[] {
+          new Tuple<string, object>("eye", data),
+          new Tuple<string, object>("key", v_33.Key),
+          new Tuple<string, object>("value", v_33.Value) },
+        new Tuple<string, object>[0],
+        "");
+      xel.Add(value.XElement);
+    }
+    string eyeeye2 = entry.DateTime.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz", System.Globalization.CultureInfo.InvariantCulture);
+    xel.SetAttributeValue(XName.Get("dateTimeOffset"), eyeeye2);
+    return xel;
+  }
+  internal static XDocument exportLogToXDoc(Log log)
+  {
+    Tuple<DateTimeOffset, Entry>[] tuplearray = MapModule.ToArray(log.Entries) ?? throw new ArgumentNullException("array");
+    XmlElement[] foo = Array.ConvertAll(tuplearray, v_31 => XmlElement.Create(exportEntryToXElement(v_31.Item2)));
+    XmlElement v_20 = XmlRuntime.CreateRecord("VisionLog",
+      new[] { new Tuple<string, object>("person", log.Person), new Tuple<string, object>("formatVersion", "0.1.2") },
+      new[] { new Tuple<string, object>("Entry", foo) },
+      "");
+    XElement root = v_20.XElement;
+    XNamespace xsi = XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance");
+    root.SetAttributeValue(XNamespace.Xmlns + "xsi", xsi);
+    root.SetAttributeValue(xsi + "noNamespaceSchemaLocation", "../dat/visionlog-0.1.2.xsd");
+    return XDocument.Parse(root.ToString());
+  }
+  [Serializable]
+  internal sealed class CustomDataArrayExporter : FSharpFunc<CustomData[], XmlElement[]>
+  {
+    internal CustomDataArrayExporter() {
+    }
+    public override XmlElement[] Invoke(CustomData[] array)
+    {
+      return Array.ConvertAll(array ?? throw new ArgumentNullException("array"), ExportCustomData);
+    }
+  }
+  [Serializable]
+  internal sealed class CustomDataListExporter : FSharpFunc<FSharpList<CustomData>, XmlElement[]>
+  {
+    internal CustomDataListExporter() {
+    }
+    public override XmlElement[] Invoke(FSharpList<CustomData> x)
+    {
+      return CustomDataArrayExport.Invoke(ListModule.ToArray(x));
+    }
+  }
+}
+}

@@ -1,0 +1,145 @@
+using Microsoft.FSharp.Core;
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace VisionLog
+{
+    [Serializable]
+    [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
+    public class AcuityTestBuilder : NotifyPropertyChangedBase
+    {
+        internal FSharpRef<AcuityTestBuilder> builder;
+        internal ParsingBuilder<decimal> sph;
+        internal ParsingBuilder<decimal> cyl;
+        internal ParsingBuilder<decimal> axis;
+        internal bool isExpertTest;
+        internal AcuityResultType resultType;
+        internal string rawResult;
+        internal OutputState<AcuityResult> resultOut;
+        internal OutputCell<AcuityTest> @out;
+        internal int cb;
+        public bool IsExpertTest
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return isExpertTest;
+            }
+            set
+            {
+                var builder = this;
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                isExpertTest = value;
+                builder.Notify("IsExpertTest");
+                builder.reevaluate();
+            }
+        }
+        public AcuityResultType ResultType
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return resultType;
+            }
+            set
+            {
+                var builder = this;
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                resultType = value;
+                builder.Notify("ResultType");
+                builder.reevaluate();
+            }
+        }
+        public string RawResult
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return rawResult;
+            }
+            set
+            {
+                var builder = this;
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                rawResult = value;
+                builder.Notify("RawResult");
+                builder.reevaluate();
+            }
+        }
+        public OutputState<AcuityResult> ResultOutState
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return resultOut;
+            }
+        }
+        public OutputCell<AcuityTest> OutCell
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return @out;
+            }
+        }
+        public ParsingBuilder<decimal> Sph
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return sph;
+            }
+        }
+        public ParsingBuilder<decimal> Cyl
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return cyl;
+            }
+        }
+        public ParsingBuilder<decimal> Axis
+        {
+            get
+            {
+                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return axis;
+            }
+        }
+        internal void reevaluate()
+        {
+            var flag = string.Equals(rawResult.Trim(), "");
+            FSharpOption<AcuityResult> fSharpOption;
+            if (resultType.Tag == 0)
+            {
+                var acuityTestBuilder = this;
+                acuityTestBuilder.resultOut = flag ? OutputState<AcuityResult>.Inactive : OutputState<AcuityResult>.NewInvalid("It is invalid to have an acuity test result without selecting a result type.");
+            }
+            else
+            {
+                var acuityTestBuilder1 = this;
+                var acuityTestBuilder2 = LogModule.tryReadAcuityResult(resultType, FSharpOption<string>.Some(rawResult));
+                acuityTestBuilder1.resultOut = acuityTestBuilder2 == null ? OutputState<AcuityResult>.NewInvalid($"Invalid acuity result for result type {resultType.ToString()}.") : OutputState<AcuityResult>.NewActive((fSharpOption = acuityTestBuilder2).Value);
+            }
+            builder.contents.Notify("ResultOutState");
+            var outputActivity = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity, resultOut.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.ActivityUnion(act1, act2));
+            if (outputActivity.IsInvalid)
+            {
+                var str = ((OutputActivity.Invalid)outputActivity)._errorMessage;
+                @out.State = OutputState<AcuityTest>.NewInvalid(str);
+            }
+            else if (!sph.IsActive && !cyl.IsActive && !axis.IsActive && string.Equals(rawResult.Trim(), ""))
+            {
+                @out.State = OutputState<AcuityTest>.Inactive;
+            }
+            else
+            {
+                var result = new Refraction(sph.OutOption == null ? 0.0M : sph.OutOption.Value, cyl.OutOption == null ? 0.0M : cyl.OutOption.Value, axis.OutOption);
+                var fSharpOption2 = resultOut.ToOption;
+                var result2 = fSharpOption2 != null ? fSharpOption2.Value : AcuityResult.NewNoResult(AcuityResultType.Undefined);
+                @out.State = OutputState<AcuityTest>.NewActive(new AcuityTest(result, result2, isExpertTest));
+            }
+        }
+    }
+}

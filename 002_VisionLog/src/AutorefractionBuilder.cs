@@ -1,0 +1,102 @@
+using Microsoft.FSharp.Core;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace VisionLog
+{
+    [global::System.Serializable]
+    [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
+    public class AutorefractionBuilder : NotifyPropertyChangedBase
+    {
+        internal ParsingBuilder<string> device;
+        internal ParsingBuilder<string> mode;
+        internal ParsingBuilder<decimal> sph;
+        internal ParsingBuilder<decimal> cyl;
+        internal ParsingBuilder<decimal> axis;
+        internal bool to6m;
+        internal OutputCell<Autorefraction> @out;
+        internal int cc;
+        public bool To6m
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return to6m;
+            }
+            set
+            {
+                var builder = this;
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                to6m = value;
+                builder.Notify("To6m");
+                builder.reevaluate();
+            }
+        }
+        public ParsingBuilder<string> Device
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return device;
+            }
+        }
+        public ParsingBuilder<string> Mode
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return mode;
+            }
+        }
+        public ParsingBuilder<decimal> Sph
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return sph;
+            }
+        }
+        public ParsingBuilder<decimal> Cyl
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return cyl;
+            }
+        }
+        public ParsingBuilder<decimal> Axis
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return axis;
+            }
+        }
+        public OutputCell<Autorefraction> OutCell
+        {
+            get
+            {
+                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                return @out;
+            }
+        }
+        internal void reevaluate()
+        {
+            var flag = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.ActivityUnion(act1, act2));
+            if (flag.IsInvalid)
+            {
+                var str = ((OutputActivity.Invalid)flag)._errorMessage;
+                @out.State = OutputState<Autorefraction>.NewInvalid(str);
+            }
+            else if (flag.IsInactive)
+            {
+                @out.State = OutputState<Autorefraction>.Inactive;
+            }
+            else
+            {
+                var refraction = new Refraction(sph.OutOption == null ? 0.0M : sph.OutOption.Value, cyl.OutOption == null ? 0.0M : cyl.OutOption.Value, axis.OutOption);
+                @out.State = OutputState<Autorefraction>.NewActive(new Autorefraction(device.OutOption, mode.OutOption, to6m, refraction));
+            }
+        }
+    }
+}
