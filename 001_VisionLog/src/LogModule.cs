@@ -10,11 +10,22 @@ namespace VisionLog {
   [CompilationMapping(SourceConstructFlags.Module)]
   public static partial class LogModule {
 
+    /// <summary>The decimal acuity range that the Decimal, LogMAR and Snellen readers accept.</summary>
+    public const decimal minValidAcuityDecimal = 0.01m;
+    public const decimal maxValidAcuityDecimal = 2.0m;
+
+    /// <summary>The range of sphere and cylinder values, in diopters, that the form accepts.</summary>
+    public const decimal minValidDiopters = -30m;
+    public const decimal maxValidDiopters = 30m;
+
+    /// <summary>A focus reach, in metres, must be longer than this.</summary>
+    public const decimal minValidFocusReach = 0.03m;
+
     public static FSharpOption<Log> tryAddOrMergeEntry(Entry newEntry, Log log) {
-      FSharpOption<Entry> existing = MapModule.TryFind<DateTimeOffset, Entry>(newEntry.cj, log.cp);
+      FSharpOption<Entry> existing = MapModule.TryFind<DateTimeOffset, Entry>(newEntry.timestamp, log.entries);
 
       return existing == null
-        ? FSharpOption<Log>.Some(new Log(log.co, log.cp.Add(newEntry.cj, newEntry)))
+        ? FSharpOption<Log>.Some(new Log(log.person, log.entries.Add(newEntry.timestamp, newEntry)))
         : OptionModule.Map<Entry, Log>(new EntryAppender(log), EntryModule.tryMerge(existing.Value, newEntry));
     }
 
@@ -140,7 +151,7 @@ namespace VisionLog {
       }
 
       public override Log Invoke(Entry merged) {
-        return new Log(log.co, log.cp.Add(merged.cj, merged));
+        return new Log(log.person, log.entries.Add(merged.timestamp, merged));
       }
     }
 

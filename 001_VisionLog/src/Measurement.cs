@@ -78,6 +78,17 @@ namespace VisionLog
         public bool IsAxialLength { [DebuggerNonUserCode] get { return (_tag == 3); } }
           
         /// <summary>
+        /// The case tags as constants, for switching on Tag.
+        /// </summary>
+        public static class Tags
+        {
+            public const int AcuityTest = 0;
+            public const int Autorefraction = 1;
+            public const int FocusReach = 2;
+            public const int AxialLength = 3;
+        }
+
+        /// <summary>
         /// Exposes the raw tag for switching. The numbers are the same ones the comparison and hash
         /// code use, so renumbering the cases would change both the sort order and the hash values.
         /// </summary>

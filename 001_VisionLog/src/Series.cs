@@ -74,10 +74,41 @@ namespace VisionLog
             return (size % 2 == 0) ? ((sortedValues[size / 2 - 1] + sortedValues[size / 2]) / 2M) : sortedValues[size / 2] ;
         }
 
+        /// <summary>
+        /// The error total given to each point of a series: diopters for the refraction series and
+        /// mm for axial lengths.
+        /// </summary>
+        public const decimal acuityTestError = 0.25M;
+        public const decimal autorefractorError = 0.25M;
+        public const decimal focusReachError = 0.25M;
+        public const decimal axialLengthError = 0.02M;
+
+        /// <summary>
+        /// EyeReport's ordering after the acuity points: the other fields in their declared order,
+        /// the first nonzero result winning. cz uses the generic comparer, da the given one.
+        /// </summary>
+        internal static int cz(EyeReport @this, EyeReport obj, Unit unitVar)
+        {
+            return da(LanguagePrimitives.GenericComparer, @this, obj, unitVar);
+        }
+
+        internal static int da(IComparer comp, EyeReport @this, EyeReport that, Unit unitVar)
+        {
+            int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(comp, @this.autorefractionPoints, that.autorefractionPoints);
+            if (num != 0) return num;
+            num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(comp, @this.focusReachPoints, that.focusReachPoints);
+            if (num != 0) return num;
+            num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(comp, @this.axialLengthPoints, that.axialLengthPoints);
+            if (num != 0) return num;
+            num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DateTimeOffset>(comp, @this.firstTimestamp, that.firstTimestamp);
+            if (num != 0) return num;
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DateTimeOffset>(comp, @this.lastTimestamp, that.lastTimestamp);
+        }
+
         public static EyeReport makeEyeReport(EyeSide eyeSide, TransformedLog tfLog)
         {
             FSharpList<TransformedMeasurement> ms =
-                eyeSide.IsRightEye ? tfLog.rightTransformed.Find : tfLog.leftTransformed.Find;
+                eyeSide.IsRight ? tfLog.rightTransformed.Measurements : tfLog.leftTransformed.Measurements;
 
             List<DataPoint> acuityTests = new List<DataPoint> { };
             List<DataPoint> autorefractions = new List<DataPoint> { };
@@ -94,34 +125,34 @@ namespace VisionLog
                     {
                         Measurement.AcuityTest _ = (Measurement.AcuityTest)m;
                         AcuityTest test = _.item;
-                        DateTimeOffset time = x.SimpleStamp.Time;
-                        DataPoint pt = new DataPoint(time, (test.Score.Se - epsilon) * 1M, acuityTestError);
-                        if (test.Used) acuityTests.Add(pt);
+                        DateTimeOffset time = x.DateTimeOffset;
+                        DataPoint pt = new DataPoint(time, (test.Refraction.SphericalEquivalent - epsilon) * 1M, acuityTestError);
+                        if (test.IsExpertTest) acuityTests.Add(pt);
                         break;
                     }
                     case Measurement.Tags.Autorefraction:
                     {
                         Measurement.Autorefraction _ = (Measurement.Autorefraction)m;
                         Autorefraction ar = _.item;
-                        decimal score = ar.Used ? ar.Score.Se - epsilon : ar.Score.Se;
-                        autorefractions.Add(new DataPoint(x.SimpleStamp.Time, score * 1M, autorefractorError));
+                        decimal score = ar.To6m ? ar.Refraction.SphericalEquivalent - epsilon : ar.Refraction.SphericalEquivalent;
+                        autorefractions.Add(new DataPoint(x.DateTimeOffset, score * 1M, autorefractorError));
                         break;
                     }
                     case Measurement.Tags.FocusReach:
                     {
                         Measurement.FocusReach _ = (Measurement.FocusReach)m;
                         FocusReachTest test = _.item;
-                        decimal score = test.Reach + (0.5M * test.FixZeros);
-                        decimal comparableScore = score - 1.0M / test.MaxDiotersPossible;
-                        focusReaches.Add(new DataPoint(x.SimpleStamp.Time, comparableScore * 1M, focusReachError));
+                        decimal score = test.LensSph + (0.5M * test.LensCyl);
+                        decimal comparableScore = score - 1.0M / test.Reach;
+                        focusReaches.Add(new DataPoint(x.DateTimeOffset, comparableScore * 1M, focusReachError));
                         break;
                     }
                     case Measurement.Tags.AxialLength:
                     {
                         Measurement.AxialLength _ = (Measurement.AxialLength)m;
                         AxialLengthSet al = _.item;
-                        decimal score = median(al.BestPickPcents) / 0.001M;
-                        axialLengths.Add(new DataPoint(x.SimpleStamp.Time, score, axialLengthError));
+                        decimal score = median(al.Samples) / 0.001M;
+                        axialLengths.Add(new DataPoint(x.DateTimeOffset, score, axialLengthError));
                         break;
                     }
                 }
@@ -132,8 +163,8 @@ namespace VisionLog
             DataPoint[] autorefsT = autorefractions.ToArray();
             DataPoint[] focusReachesT = focusReaches.ToArray();
             DataPoint[] axialLengthsT = axialLengths.ToArray();
-            DateTimeOffset start = ms.TailOrNull == null ? DateTimeOffset.Now : ms.Head.SimpleStamp.Time;
-            DateTimeOffset end = ms.TailOrNull == null ? DateTimeOffset.Now : ListModule.Last(ms).SimpleStamp.Time;
+            DateTimeOffset start = ms.TailOrNull == null ? DateTimeOffset.Now : ms.Head.DateTimeOffset;
+            DateTimeOffset end = ms.TailOrNull == null ? DateTimeOffset.Now : ListModule.Last(ms).DateTimeOffset;
             return new EyeReport(acuityT, autorefsT, focusReachesT, axialLengthsT, start, end);
         }
 

@@ -8,6 +8,10 @@ namespace VisionLog {
 
   [CompilationMapping(SourceConstructFlags.Module)]
   public static class TransformedLogModule {
+    public static TransformedLog transform(Log log) {
+      return new TransformedLog(log, transformEyeSide(EyeSide.Left, log), transformEyeSide(EyeSide.Right, log));
+    }
+
     internal static TransformedSingleEyeSet transformEyeSide(
       EyeSide eyeSide, Log log
     ) {
@@ -79,7 +83,7 @@ namespace VisionLog {
             if (!continueMeasurements && !closeMeasurements) {
               entryEnumerator = SeqModule.Map<Tuple<DateTimeOffset, Entry>, Entry>(
                 new EntryExtractor(),
-                MapModule.ToSeq<DateTimeOffset, Entry>(log.cp)
+                MapModule.ToSeq<DateTimeOffset, Entry>(log.entries)
               ).GetEnumerator();
               State = 1;
             }
@@ -88,7 +92,7 @@ namespace VisionLog {
               if (!continueMeasurements && !closeMeasurements) {
                 CurrentEntry = entryEnumerator.Current;
                 measurementEnumerator =
-                  ((IEnumerable<Tuple<EyeSide, Measurement, FSharpList<CustomData>>>)CurrentEntry.cl)
+                  ((IEnumerable<Tuple<EyeSide, Measurement, FSharpList<CustomData>>>)CurrentEntry.measurements)
                     .GetEnumerator();
                 State = 2;
               }

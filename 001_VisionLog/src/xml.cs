@@ -26,6 +26,27 @@ public static partial class Xml
   {
     return ArrayModule.ToList(Array.ConvertAll(elements ?? throw new ArgumentNullException("array"), importCustomData));
   }
+  internal static CustomData importCustomData(XmlElement xml)
+  {
+    FSharpOption<string> key = XmlRuntime.TryGetAttribute(xml, "key");
+    return new CustomData(TextRuntime.GetNonOptionalValue<string>("Attribute key", TextRuntime.ConvertString(key), key),
+      TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "value")));
+  }
+  internal static CustomEntryData importCustomEntryData(XmlElement xml)
+  {
+    FSharpOption<string> key = XmlRuntime.TryGetAttribute(xml, "key");
+    return new CustomEntryData(TextRuntime.GetNonOptionalValue<string>("Attribute key", TextRuntime.ConvertString(key), key),
+      TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "value")),
+      OptionModule.Map(FSharpFunc<string, EyeSide>.FromConverter(importEyeSide), TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "eye"))));
+  }
+  internal static Refraction refractionFromParams(FSharpOption<decimal> sph, FSharpOption<decimal> cyl, FSharpOption<decimal> axis)
+  {
+    return new Refraction(sph == null ? 0M : sph.Value, cyl == null ? 0M : cyl.Value, axis);
+  }
+  internal static FSharpOption<decimal> exportDiopters(decimal diopters)
+  {
+    return diopters == 0M ? null : FSharpOption<decimal>.Some(diopters);
+  }
   internal static Tuple<EyeSide, Measurement, FSharpList<CustomData>> importAutorefraction(XmlElement xml)
   {
     FSharpOption<string> device = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "device"));
@@ -195,20 +216,20 @@ public static partial class Xml
     while (remaining.TailOrNull != null) {
       FSharpList<Entry> tail = remaining.TailOrNull;
       Entry head = remaining.HeadOrDefault;
-      if (MapModule.ContainsKey(head.DateTime, acc)) {
+      if (MapModule.ContainsKey(head.DateTimeOffset, acc)) {
         FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(root, "formatVersion");
         string s = TextRuntime.GetNonOptionalValue<string>("Attribute formatVersion", TextRuntime.ConvertString(matchValue), matchValue);
         if (string.Equals(s, "") || string.Equals(s, "0.1.1")) {
-          FSharpOption<Entry> matchValue_1 = EntryModule.tryMerge(acc[head.DateTime], head);
+          FSharpOption<Entry> matchValue_1 = EntryModule.tryMerge(acc[head.DateTimeOffset], head);
           if (matchValue_1 == null) {
-            return errorf(new PrintfFormat<FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, string>("Format version upgrade failed, as more than one entry for dateTime %s exists, with different locations.")).Invoke(head.DateTime.ToString("s"));
+            return errorf(new PrintfFormat<FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, string>("Format version upgrade failed, as more than one entry for dateTime %s exists, with different locations.")).Invoke(head.DateTimeOffset.ToString("s"));
           }
-          acc = acc.Add(head.DateTime, matchValue_1.Value);
+          acc = acc.Add(head.DateTimeOffset, matchValue_1.Value);
         } else {
-          return errorf(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, Tuple<string, string>>("dateTime %s is present in more than one entry. This is forbidden since version 0.1.2 of visionlog.xsd. Specified version: %s")).Invoke(head.DateTime.ToString("s")).Invoke(s);
+          return errorf(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpMap<DateTimeOffset, Entry>>>, Unit, string, FSharpMap<DateTimeOffset, Entry>, Tuple<string, string>>("dateTime %s is present in more than one entry. This is forbidden since version 0.1.2 of visionlog.xsd. Specified version: %s")).Invoke(head.DateTimeOffset.ToString("s")).Invoke(s);
         }
       } else {
-        acc = acc.Add(head.DateTime, head);
+        acc = acc.Add(head.DateTimeOffset, head);
       }
       remaining = tail;
     }
@@ -227,6 +248,32 @@ public static partial class Xml
     XmlElement[] entryElements = XmlRuntime.ConvertArray(xml, "Entry", new Func<XmlElement, XmlElement>(t => t));
     Entry[] entries = Array.ConvertAll(entryElements ?? throw new ArgumentNullException("array"), importEntry);
     return new Log(person, MergeEntriesByDate(xml, ArrayModule.ToList(entries), MapModule.Empty<DateTimeOffset, Entry>()));
+  }
+  /// <summary>
+  /// Reads the log file at path. Raises XmlImportException when the file is not XML or not a valid log.
+  /// </summary>
+  public static Log importLogFromFile(string path)
+  {
+    XmlElement xml;
+    try {
+      xml = XmlElement.Create(new System.IO.StreamReader(path));
+    } catch (System.Xml.XmlException data) {
+      return errorf(new PrintfFormat<FSharpFunc<string, Log>, Unit, string, Log, string>("Encountered XmlException when parsing file. Message: %s")).Invoke(data.Message);
+    }
+    return importLogFromXmlChoice(xml);
+  }
+  /// <summary>
+  /// Adds entry to the log file at path, merging it into an entry of the same time and location.
+  /// Returns false, leaving the file as it was, when an entry of that time has another location.
+  /// </summary>
+  public static bool tryAppendEntry(string path, Entry entry)
+  {
+    FSharpOption<Log> log = LogModule.tryAddOrMergeEntry(entry, importLogFromFile(path));
+    if (log == null) {
+      return false;
+    }
+    exportLogToXDoc(log.Value).Save(path);
+    return true;
   }
   internal static FSharpOption<string> exportAcuityResultType(AcuityResultType _arg1)
   {
@@ -288,7 +335,7 @@ public static partial class Xml
   internal static XElement exportEntryToXElement(Entry entry)
   {
     FSharpOption<string> empty = null;
-    FSharpOption<DateTimeOffset> posstr = FSharpOption<DateTimeOffset>.Some(entry.DateTime);
+    FSharpOption<DateTimeOffset> posstr = FSharpOption<DateTimeOffset>.Some(entry.DateTimeOffset);
     FSharpOption<string> matchValue = entry.Location;
     XmlElement[] emptyArray1 = new XmlElement[0];
     XmlElement[] emptyArray2 = new XmlElement[0];
@@ -322,7 +369,7 @@ public static partial class Xml
       if (measureOPT.IsAutorefraction) {
         Autorefraction v_21 = ((Measurement.Autorefraction)measureOPT).Item;
         Refraction v_22 = v_21.Refraction;
-        FSharpOption<bool> booleanManipulate_1 = v_21.Use6mHorizon ? FSharpOption<bool>.Some(true) : null;
+        FSharpOption<bool> booleanManipulate_1 = v_21.To6m ? FSharpOption<bool>.Some(true) : null;
         v_20 = XmlRuntime.CreateRecord("AutoScan",
           new[] {
             new Tuple<string, object>("device", v_21.Device),
@@ -342,7 +389,7 @@ public static partial class Xml
             new Tuple<string, object>("eye", eyeeye),
             new Tuple<string, object>("lensSph", exportDiopters(v_23.LensSph)),
             new Tuple<string, object>("lensCyl", exportDiopters(v_23.LensCyl)),
-            new Tuple<string, object>("cm", v_23.Distance / 0.01M) },
+            new Tuple<string, object>("cm", v_23.Reach / 0.01M) },
           new[] { new Tuple<string, object>("CustomData", data_1) },
           "");
       } else if (measureOPT.IsAxialLength) {
@@ -359,7 +406,7 @@ public static partial class Xml
         AcuityTest v_8 = ((Measurement.AcuityTest)measureOPT).Item;
         Refraction v_9 = v_8.Refraction;
         Tuple<FSharpOption<string>, FSharpOption<string>> matchValue_6 = exportAcuityResult(v_8.Result);
-        FSharpOption<bool> booleanManipulate = v_8.ExpertTest ? FSharpOption<bool>.Some(true) : null;
+        FSharpOption<bool> booleanManipulate = v_8.IsExpertTest ? FSharpOption<bool>.Some(true) : null;
         FSharpOption<decimal> logMAR = null;
         v_20 = XmlRuntime.CreateRecord("AcuityTest",
           new[] {
@@ -376,7 +423,7 @@ public static partial class Xml
       }
       xel.Add(v_20.XElement);
     }
-    foreach (CustomEntryData v_33 in entry.CustomEntryData) {
+    foreach (CustomEntryData v_33 in entry.CustomData) {
       FSharpOption<string> data = OptionModule.Map(FSharpFunc<EyeSide, string>.FromConverter(side => side.IsRight ? "R" : "L"), v_33.Eye);
       XmlElement value = XmlRuntime.CreateRecord("CustomEntryData",
         new[] {
@@ -387,7 +434,7 @@ public static partial class Xml
         "");
       xel.Add(value.XElement);
     }
-    string eyeeye2 = entry.DateTime.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz", System.Globalization.CultureInfo.InvariantCulture);
+    string eyeeye2 = entry.DateTimeOffset.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz", System.Globalization.CultureInfo.InvariantCulture);
     xel.SetAttributeValue(XName.Get("dateTimeOffset"), eyeeye2);
     return xel;
   }

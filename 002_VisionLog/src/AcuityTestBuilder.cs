@@ -1,3 +1,4 @@
+using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using System;
 using System.Linq;
@@ -19,6 +20,22 @@ namespace VisionLog
         internal OutputState<AcuityResult> resultOut;
         internal OutputCell<AcuityTest> @out;
         internal int cb;
+        public AcuityTestBuilder()
+        {
+            builder = new FSharpRef<AcuityTestBuilder>(null);
+            sph = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Acuity test sphere:", true, "");
+            cyl = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Acuity test cylinder:", true, "");
+            axis = new ParsingBuilder<decimal>(BuilderHelpers.tryParseAxis, "Acuity test axis:", true, "");
+            isExpertTest = false;
+            resultType = AcuityResultType.Undefined;
+            rawResult = "";
+            resultOut = OutputState<AcuityResult>.Inactive;
+            @out = new OutputCell<AcuityTest>(OutputState<AcuityTest>.Inactive);
+            builder.contents = this;
+            cb = 1;
+            foreach (var onChange in new[] { sph.OnChange, cyl.OnChange, axis.OnChange })
+                onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
+        }
         public bool IsExpertTest
         {
             get
@@ -123,7 +140,7 @@ namespace VisionLog
                 acuityTestBuilder1.resultOut = acuityTestBuilder2 == null ? OutputState<AcuityResult>.NewInvalid($"Invalid acuity result for result type {resultType.ToString()}.") : OutputState<AcuityResult>.NewActive((fSharpOption = acuityTestBuilder2).Value);
             }
             builder.contents.Notify("ResultOutState");
-            var outputActivity = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity, resultOut.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.ActivityUnion(act1, act2));
+            var outputActivity = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity, resultOut.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.merge(act1, act2));
             if (outputActivity.IsInvalid)
             {
                 var str = ((OutputActivity.Invalid)outputActivity)._errorMessage;

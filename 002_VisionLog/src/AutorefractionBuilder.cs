@@ -1,3 +1,4 @@
+using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using System.Linq;
 using System.Collections.Generic;
@@ -16,6 +17,19 @@ namespace VisionLog
         internal bool to6m;
         internal OutputCell<Autorefraction> @out;
         internal int cc;
+        public AutorefractionBuilder()
+        {
+            device = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Autorefraction device:", true, "");
+            mode = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Autorefraction mode:", true, "");
+            sph = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Autorefraction sphere:", true, "");
+            cyl = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Autorefraction cylinder:", true, "");
+            axis = new ParsingBuilder<decimal>(BuilderHelpers.tryParseAxis, "Autorefraction axis:", true, "");
+            to6m = false;
+            @out = new OutputCell<Autorefraction>(OutputState<Autorefraction>.Inactive);
+            cc = 1;
+            foreach (var onChange in new[] { device.OnChange, mode.OnChange, sph.OnChange, cyl.OnChange, axis.OnChange })
+                onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
+        }
         public bool To6m
         {
             get
@@ -82,7 +96,7 @@ namespace VisionLog
         }
         internal void reevaluate()
         {
-            var flag = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.ActivityUnion(act1, act2));
+            var flag = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.merge(act1, act2));
             if (flag.IsInvalid)
             {
                 var str = ((OutputActivity.Invalid)flag)._errorMessage;

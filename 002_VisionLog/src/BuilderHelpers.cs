@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 
 namespace VisionLog
 {
-    static class BuilderHelpers
+    public static partial class BuilderHelpers
     {
         /// <summary>
         /// The custom formatting function for decimals.
@@ -18,6 +18,16 @@ namespace VisionLog
             }
         }
         private static int timerCount = 0;
+
+        /// <summary>
+        /// The parser of free text fields: any text is taken as it is.
+        /// </summary>
+        internal static readonly FSharpFunc<string, FSharpResult<string, string>> acceptText =
+            FSharpFunc<string, FSharpResult<string, string>>.FromConverter(FSharpResult<string, string>.NewOk);
+
+        internal static decimal noneToZero(FSharpOption<decimal> x) {
+            return x == null ? 0M : x.Value;
+        }
 
         internal static FSharpOption<decimal> parseDecimalString(string s) {
             decimal outDecimal;
@@ -83,17 +93,6 @@ namespace VisionLog
                 return FSharpResult<TimeSpan, string>.NewOk(outTime);
             else
                 return FSharpResult<TimeSpan, string>.NewError("Can't happen.");
-        }
-
-        /// <summary>
-        /// Return the result of parsing the input.
-        /// </summary>
-        public static FSharpResult<T, string> commaCheckAndToResult<T>(FSharpFunc<string, FSharpOption<T>> parser, string input) {
-            var retVal = parser.Invoke(input);
-            if (retVal == null)
-                return FSharpResult<T, string>.NewError(input);
-            else
-                return FSharpResult<T, string>.NewOk(retVal.Value);
         }
 
         // Wraps the finished axial length samples of a builder into a measurement for the given eye.

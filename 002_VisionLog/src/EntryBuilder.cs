@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 
 using static VisionLog.EntryModule;
@@ -41,6 +42,34 @@ namespace VisionLog {
         internal string entryInfo;
         internal FSharpOption<Entry> entryCandidate;
         internal OutputActivity entryActivity;
+
+        public EntryBuilder() {
+            builder = new FSharpRef<EntryBuilder>(null);
+            focusReachL = new FocusReachBuilder();
+            focusReachR = new FocusReachBuilder();
+            acuityTestL = new AcuityTestBuilder();
+            acuityTestR = new AcuityTestBuilder();
+            autorefractionL = new AutorefractionBuilder();
+            autorefractionR = new AutorefractionBuilder();
+            FSharpFunc<string, FSharpResult<FSharpList<decimal>, string>> tryParseSamples = FSharpFunc<string, FSharpResult<FSharpList<decimal>, string>>.FromConverter(
+                raw => BuilderHelpers.commaCheckAndToResult(FSharpFunc<string, FSharpOption<FSharpList<decimal>>>.FromConverter(LogModule.tryParseAxialLengthSamples), raw));
+            alSamplesL = new ParsingBuilder<FSharpList<decimal>>(tryParseSamples, "Left axial length samples:", true, "");
+            alSamplesR = new ParsingBuilder<FSharpList<decimal>>(tryParseSamples, "Right axial length samples:", true, "");
+            alDevice = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Axial length device:", true, "");
+            dateTimeLocal = new ParsingBuilder<DateTime>(BuilderHelpers.tryParseDateTime, "Date:", true, "");
+            // Never Inactive, since reevaluate reads its value: it starts at this machine's offset.
+            timeZoneOffset = new ParsingBuilder<TimeSpan>(BuilderHelpers.tryParseTimeZoneOffset, "Time zone offset:", false, DateTimeOffset.Now.ToString("zzz", CultureInfo.InvariantCulture));
+            location = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Location:", true, "");
+            comment = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Comment:", true, "");
+            builder.contents = this;
+            foreach (var onChange in new[] {
+                focusReachL.OutCell.OnChange, focusReachR.OutCell.OnChange, acuityTestL.OutCell.OnChange, acuityTestR.OutCell.OnChange,
+                autorefractionL.OutCell.OnChange, autorefractionR.OutCell.OnChange, alSamplesL.OnChange, alSamplesR.OnChange,
+                alDevice.OnChange, dateTimeLocal.OnChange, timeZoneOffset.OnChange, location.OnChange
+            })
+                onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
+            reevaluate();
+        }
 
         public FocusReachBuilder FocusReachL =>                 focusReachL;
         public FocusReachBuilder FocusReachR =>                 focusReachR;
@@ -126,8 +155,8 @@ namespace VisionLog {
         }
 
         public void ImportDefaults(TransformedLog tfLog) {
-            OptionModule.Iterate(FSharpFunc<FocusReachTest, Unit>.FromConverter(x => { focusReachR.target.Raw = x.target.AsString; return null; }), tfLog.RTransformed.LatestFR);
-            OptionModule.Iterate(FSharpFunc<FocusReachTest, Unit>.FromConverter(x => { focusReachL.target.Raw = x.target.AsString; return null; }), tfLog.LTransformed.LatestFR);
+            OptionModule.Iterate(FSharpFunc<FocusReachTest, Unit>.FromConverter(x => { focusReachR.target.Raw = Operators.DefaultArg(x.Target, ""); return null; }), tfLog.RTransformed.LatestFR);
+            OptionModule.Iterate(FSharpFunc<FocusReachTest, Unit>.FromConverter(x => { focusReachL.target.Raw = Operators.DefaultArg(x.Target, ""); return null; }), tfLog.LTransformed.LatestFR);
 
             // Don't bother if they're using two different machines.
             if (tfLog.LTransformed.LatestAL != null && tfLog.RTransformed.LatestAL != null) {
@@ -192,14 +221,14 @@ namespace VisionLog {
                         ListModule.Choose(
                                 FSharpFunc<FSharpOption<Tuple<EyeSide, Measurement, FSharpList<CustomData>>>, FSharpOption<Tuple<EyeSide, Measurement, FSharpList<CustomData>>>>.FromConverter(x => x),
                                 ListModule.OfArray(new[] {
-                                    FocusReachBuilder.makeMeasurement(EyeSide.Right, focusReachR),
-                                    FocusReachBuilder.makeMeasurement(EyeSide.Left, focusReachL),
-                                    AcuityTestBuilder.MakeMeasurement(EyeSide.Right, acuityTestR),
-                                    AcuityTestBuilder.MakeMeasurement(EyeSide.Left, acuityTestL),
-                                    AutorefractionBuilder.MakeMeasurement(EyeSide.Right, autorefractionR),
-                                    AutorefractionBuilder.MakeMeasurement(EyeSide.Left, autorefractionL),
-                                    makeALMeas(EyeSide.Right, alSamplesR),
-                                    makeALMeas(EyeSide.Left, alSamplesL)
+                                    BuilderHelpers.focusReachMeasurement<EyeSide, CustomData>(EyeSide.Right, focusReachR),
+                                    BuilderHelpers.focusReachMeasurement<EyeSide, CustomData>(EyeSide.Left, focusReachL),
+                                    BuilderHelpers.acuityTestMeasurement<EyeSide, CustomData>(EyeSide.Right, acuityTestR),
+                                    BuilderHelpers.acuityTestMeasurement<EyeSide, CustomData>(EyeSide.Left, acuityTestL),
+                                    BuilderHelpers.autorefractionMeasurement<EyeSide, CustomData>(EyeSide.Right, autorefractionR),
+                                    BuilderHelpers.autorefractionMeasurement<EyeSide, CustomData>(EyeSide.Left, autorefractionL),
+                                    BuilderHelpers.axialLengthMeasurement<EyeSide, CustomData>(this, EyeSide.Right, alSamplesR),
+                                    BuilderHelpers.axialLengthMeasurement<EyeSide, CustomData>(this, EyeSide.Left, alSamplesL)
                                 }));
                     DateTimeOffset dateTimeOffsetNoDefaults = new DateTimeOffset(
                             DateTime.SpecifyKind(Operators.DefaultArg(dateTimeLocal.OutOption, DateTime.Now), DateTimeKind.Unspecified),

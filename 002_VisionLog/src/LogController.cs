@@ -265,6 +265,16 @@ namespace VisionLog
 
         internal int initState;
 
+        public LogFolder(string path)
+        {
+            this.@this = new global::Microsoft.FSharp.Core.FSharpRef<VisionLog.LogFolder>(null);
+            this.path = path;
+            this.notifierEvent = new global::Microsoft.FSharp.Control.FSharpEvent<global::System.ComponentModel.PropertyChangedEventHandler, global::System.ComponentModel.PropertyChangedEventArgs>();
+            this.@this.contents = this;
+            this.initState = 1;
+            this.rescan();
+        }
+
         public global::System.Collections.Generic.List<VisionLog.KnownLogFolderFile> Files
         {
             get
@@ -295,6 +305,31 @@ namespace VisionLog
             }
         }
 
+        /// <summary>
+        /// Lists the folder's .xml files by name, each valid when it loads as a log and invalid with
+        /// the importer's message when it does not, and notifies "Files".
+        /// </summary>
+        internal void rescan()
+        {
+            string[] filePaths = global::System.IO.Directory.GetFiles(this.path, "*.xml");
+            global::System.Array.Sort(filePaths, global::System.StringComparer.Ordinal);
+            this.files = filePaths.Select(filePath =>
+            {
+                global::Microsoft.FSharp.Core.FSharpResult<global::Microsoft.FSharp.Core.Unit, string> content;
+                try
+                {
+                    VisionLog.Xml.importLogFromFile(filePath);
+                    content = global::Microsoft.FSharp.Core.FSharpResult<global::Microsoft.FSharp.Core.Unit, string>.NewOk(null);
+                }
+                catch (global::System.Exception e)
+                {
+                    content = global::Microsoft.FSharp.Core.FSharpResult<global::Microsoft.FSharp.Core.Unit, string>.NewError(e.Message);
+                }
+                return new VisionLog.KnownLogFolderFile(global::System.IO.Path.GetFileName(filePath), content);
+            }).ToList();
+            this.notify("Files");
+        }
+
         internal void notify(string propertyName)
         {
             this.notifierEvent.Trigger(global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<global::VisionLog.LogFolder>(this.@this.contents), new global::System.ComponentModel.PropertyChangedEventArgs(propertyName));
@@ -308,6 +343,18 @@ namespace VisionLog
         public static global::Microsoft.FSharp.Core.FSharpResult<a, string> commaCheckAndToResult<a>(global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpOption<a>> parser, string input)
         {
             return global::Microsoft.FSharp.Core.ResultModule.Bind<string, a, string>(new VisionLog.BuilderHelpers.OptionToResult<a>(parser, input), global::VisionLog.BuilderHelpers.noDecimalComma(input));
+        }
+
+        /// <summary>
+        /// Refuses text that holds a comma, as LogModule's readers do: decimals take a point.
+        /// </summary>
+        public static global::Microsoft.FSharp.Core.FSharpResult<string, string> noDecimalComma(string input)
+        {
+            if (input.Contains(","))
+            {
+                return global::Microsoft.FSharp.Core.FSharpResult<string, string>.NewError("A decimal comma is not accepted; use a decimal point.");
+            }
+            return global::Microsoft.FSharp.Core.FSharpResult<string, string>.NewOk(input);
         }
 
         [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
@@ -531,7 +578,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpOption<decimal> Invoke(string x)
             {
                 global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpOption<decimal>, global::Microsoft.FSharp.Core.FSharpOption<decimal>> validate = VisionLog.BuilderHelpers.validateDiopters;
-                global::Microsoft.FSharp.Core.FSharpOption<decimal> obj = VisionLog.BuilderHelpers.tryParseRawDiopters(x);
+                global::Microsoft.FSharp.Core.FSharpOption<decimal> obj = VisionLog.BuilderHelpers.parseDecimalString(x);
                 return validate.Invoke(obj);
             }
         }
@@ -602,7 +649,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpOption<decimal> Invoke(string x)
             {
                 global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpOption<decimal>, global::Microsoft.FSharp.Core.FSharpOption<decimal>> validate = VisionLog.BuilderHelpers.validateReach;
-                global::Microsoft.FSharp.Core.FSharpOption<decimal> obj = VisionLog.BuilderHelpers.tryParseRawReach(x);
+                global::Microsoft.FSharp.Core.FSharpOption<decimal> obj = VisionLog.BuilderHelpers.parseDecimalString(x);
                 return validate.Invoke(obj);
             }
         }
@@ -787,5 +834,28 @@ namespace VisionLog
                 return bind.Invoke(obj);
             }
         }
+    }
+}
+
+namespace StartupCode
+{
+    /// <summary>
+    /// The module values of LogController, which BuilderHelpers' value properties return.
+    /// </summary>
+    internal static class LogController
+    {
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpResult<decimal, string>> tryParseDiopters = new VisionLog.BuilderHelpers.DioptersResultParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpOption<decimal>> parseDiopters = new VisionLog.BuilderHelpers.DioptersParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpOption<decimal>, global::Microsoft.FSharp.Core.FSharpOption<decimal>> validateDiopters = new VisionLog.BuilderHelpers.DioptersRangeBind(new VisionLog.BuilderHelpers.DioptersRange());
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpResult<decimal, string>> tryParseReach_cm = new VisionLog.BuilderHelpers.ReachResultParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpOption<decimal>> parseReach = new VisionLog.BuilderHelpers.ReachParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpOption<decimal>, global::Microsoft.FSharp.Core.FSharpOption<decimal>> validateReach = new VisionLog.BuilderHelpers.ReachRangeBind(new VisionLog.BuilderHelpers.ReachRange());
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpResult<decimal, string>> tryParseAxis = new VisionLog.BuilderHelpers.AxisResultParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpOption<decimal>> parseAxis = new VisionLog.BuilderHelpers.AxisParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpOption<int>, global::Microsoft.FSharp.Core.FSharpOption<decimal>> validateAxis = new VisionLog.BuilderHelpers.AxisRangeBind(new VisionLog.BuilderHelpers.AxisRange());
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpResult<global::System.DateTime, string>> tryParseDateTime = new VisionLog.BuilderHelpers.DateTimeResultParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpOption<global::System.DateTime>> parseDateTime = new VisionLog.BuilderHelpers.DateTimeParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpResult<global::System.TimeSpan, string>> tryParseTimeZoneOffset = new VisionLog.BuilderHelpers.TimeZoneOffsetResultParser();
+        internal static readonly global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.FSharpResult<string, string>, global::Microsoft.FSharp.Core.FSharpResult<global::System.TimeSpan, string>> bindTimeZoneOffset = new VisionLog.BuilderHelpers.TimeZoneOffsetBind(new VisionLog.BuilderHelpers.TimeZoneOffsetParser());
     }
 }

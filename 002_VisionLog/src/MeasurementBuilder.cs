@@ -9,7 +9,7 @@ namespace VisionLog
     [SuppressMessage("ReSharper", "ArrangeThisQualifier")]
     public class NotifyPropertyChangedBase : INotifyPropertyChanged
     {
-        internal FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs> notifierEvent;
+        internal FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs> notifierEvent = new FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs>();
 
         [SuppressMessage("ReSharper", "MemberCanBePrivate.Global")]
         public void Notify(string propertyName)
@@ -68,6 +68,16 @@ namespace VisionLog
         internal bool emptyIsInactive;
         
         internal string raw;
+
+        public ParsingBuilder(FSharpFunc<string, FSharpResult<Out, string>> tryParser, string parseErrorMessage, bool emptyIsInactive, string raw)
+        {
+            this.tryParser = tryParser;
+            this.parseErrorMessage = parseErrorMessage;
+            this.emptyIsInactive = emptyIsInactive;
+            this.raw = raw;
+            this.@out = new OutputCell<Out>(OutputState<Out>.Inactive);
+            this.reevaluate();
+        }
 
         /// <summary>
         /// Sets or gets the raw string value to be parsed.
@@ -130,6 +140,17 @@ namespace VisionLog
         
         internal OutputCell<FocusReachTest> @out;
 
+        public FocusReachBuilder()
+        {
+            lensSph = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Focus reach lens sphere:", true, "");
+            lensCyl = new ParsingBuilder<decimal>(BuilderHelpers.tryParseDiopters, "Focus reach lens cylinder:", true, "");
+            reach = new ParsingBuilder<decimal>(BuilderHelpers.tryParseReach_cm, "Focus reach:", true, "");
+            target = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Focus reach target:", true, "");
+            @out = new OutputCell<FocusReachTest>(OutputState<FocusReachTest>.Inactive);
+            foreach (var onChange in new[] { lensSph.OnChange, lensCyl.OnChange, reach.OnChange, target.OnChange })
+                onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
+        }
+
         public OutputCell<FocusReachTest> OutCell => @out;
 
         public ParsingBuilder<decimal> LensSph => this.lensSph;
@@ -146,7 +167,7 @@ namespace VisionLog
                 
         internal void reevaluate()
         {
-            switch (ListModule.Reduce(FuncConvert.FromFunc<OutputActivity, OutputActivity, OutputActivity>((x, y) => x.Combine(y)),
+            switch (ListModule.Reduce(FuncConvert.FromFunc<OutputActivity, OutputActivity, OutputActivity>((x, y) => OutputActivity.merge(x, y)),
                 FSharpList<OutputActivity>.Cons(                    
                     lensSph.OutCell.State.Activity,
                     FSharpList<OutputActivity>.Cons(

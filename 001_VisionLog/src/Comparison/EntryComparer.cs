@@ -10,7 +10,7 @@ namespace VisionLog.Comparison {
         return n;
       }
       
-      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.Note, obj.Note);
+      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.Location, obj.Location);
       if(noteResult < 0) {
         return noteResult;
       }
@@ -34,8 +34,8 @@ namespace VisionLog.Comparison {
       
       comparer = LanguagePrimitives.GenericComparer;
       int customResult;
-      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomEntries;
-      FSharpList<VisionLog.CustomEntryData> rightCustom = obj.CustomEntries;
+      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomData;
+      FSharpList<VisionLog.CustomEntryData> rightCustom = obj.CustomData;
       customResult = leftCustom.CompareTo((object)rightCustom, comparer);
       if(customResult < 0) {
         return customResult;
@@ -46,8 +46,8 @@ namespace VisionLog.Comparison {
       }
       
       comparer = LanguagePrimitives.GenericComparer;
-      FSharpList<string> leftTags = @this.Tags;
-      FSharpList<string> rightTags = obj.Tags;
+      FSharpList<string> leftTags = @this.Comments;
+      FSharpList<string> rightTags = obj.Comments;
       return leftTags.CompareTo((object)rightTags, comparer);
     }
     
@@ -56,7 +56,7 @@ namespace VisionLog.Comparison {
         return n;
       }
       
-      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.Note, objTemp.Note);
+      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.Location, objTemp.Location);
       if(noteResult < 0) {
         return noteResult;
       }
@@ -78,8 +78,8 @@ namespace VisionLog.Comparison {
       }
       
       int customResult;
-      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomEntries;
-      FSharpList<VisionLog.CustomEntryData> rightCustom = objTemp.CustomEntries;
+      FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomData;
+      FSharpList<VisionLog.CustomEntryData> rightCustom = objTemp.CustomData;
       customResult = leftCustom.CompareTo((object)rightCustom, comp);
       if(customResult < 0) {
         return customResult;
@@ -89,8 +89,8 @@ namespace VisionLog.Comparison {
         return customResult;
       }
       
-      FSharpList<string> leftTags = @this.Tags;
-      FSharpList<string> rightTags = objTemp.Tags;
+      FSharpList<string> leftTags = @this.Comments;
+      FSharpList<string> rightTags = objTemp.Comments;
       return leftTags.CompareTo((object)rightTags, comp);
     }
   }
