@@ -5,6 +5,7 @@ namespace VisionLog
     using System.Diagnostics;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
+    using System.Text.Json;
     using Microsoft.FSharp.Core;
 
     [CompilationMapping(SourceConstructFlags.Module)]
@@ -250,17 +251,42 @@ namespace VisionLog
                 return (obj == null);
             }
 
-            public object ToJson
+            /// <summary>
+            /// The message as JSON text that names its case and its fields, such as
+            /// {"Case":"UpdateLog","filename":"log.xml","xml":"..."}.
+            /// </summary>
+            public string ToJson
             {
                 get
                 {
-                    throw new Exception("implement");
+                    if (this is TransferProtocol.MessageToServer.Authenticate authenticate)
+                    {
+                        return JsonSerializer.Serialize(new { Case = "Authenticate", uniqueName = authenticate._uniqueName, password = authenticate._password });
+                    }
+                    TransferProtocol.MessageToServer.UpdateLog log = (TransferProtocol.MessageToServer.UpdateLog) this;
+                    return JsonSerializer.Serialize(new { Case = "UpdateLog", filename = log._filename, xml = log._xml });
                 }
             }
 
+            /// <summary>
+            /// Reads the text that ToJson writes back into the MessageToServer (b) it describes.
+            /// </summary>
             public static b ofJson<a, b>(a jsonString)
             {
-                throw new Exception("stfu");
+                using (JsonDocument json = JsonDocument.Parse((string)(object)jsonString))
+                {
+                    JsonElement root = json.RootElement;
+                    string caseName = root.TryGetProperty("Case", out JsonElement caseElement) ? caseElement.GetString() : null;
+                    switch (caseName)
+                    {
+                        case "Authenticate":
+                            return (b)(object)NewAuthenticate(root.GetProperty("uniqueName").GetString(), root.GetProperty("password").GetString());
+                        case "UpdateLog":
+                            return (b)(object)NewUpdateLog(root.GetProperty("filename").GetString(), root.GetProperty("xml").GetString());
+                        default:
+                            return Operators.FailWith<b>("The JSON text names no MessageToServer case: " + jsonString);
+                    }
+                }
             }
 
             public bool Equals(TransferProtocol.MessageToServer obj)
