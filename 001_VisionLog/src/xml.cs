@@ -256,7 +256,9 @@ public static partial class Xml
   {
     XmlElement xml;
     try {
-      xml = XmlElement.Create(new System.IO.StreamReader(path));
+      using (System.IO.StreamReader reader = new System.IO.StreamReader(path)) {
+        xml = XmlElement.Create(reader);
+      }
     } catch (System.Xml.XmlException data) {
       return errorf(new PrintfFormat<FSharpFunc<string, Log>, Unit, string, Log, string>("Encountered XmlException when parsing file. Message: %s")).Invoke(data.Message);
     }
