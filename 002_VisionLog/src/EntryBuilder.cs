@@ -51,8 +51,9 @@ namespace VisionLog {
             acuityTestR = new AcuityTestBuilder();
             autorefractionL = new AutorefractionBuilder();
             autorefractionR = new AutorefractionBuilder();
+            FSharpFunc<string, FSharpOption<FSharpList<decimal>>> parseSamples = FSharpFunc<string, FSharpOption<FSharpList<decimal>>>.FromConverter(LogModule.tryParseAxialLengthSamples);
             FSharpFunc<string, FSharpResult<FSharpList<decimal>, string>> tryParseSamples = FSharpFunc<string, FSharpResult<FSharpList<decimal>, string>>.FromConverter(
-                raw => BuilderHelpers.commaCheckAndToResult(FSharpFunc<string, FSharpOption<FSharpList<decimal>>>.FromConverter(LogModule.tryParseAxialLengthSamples), raw));
+                raw => BuilderHelpers.commaCheckAndToResult(parseSamples, raw));
             alSamplesL = new ParsingBuilder<FSharpList<decimal>>(tryParseSamples, "Left axial length samples:", true, "");
             alSamplesR = new ParsingBuilder<FSharpList<decimal>>(tryParseSamples, "Right axial length samples:", true, "");
             alDevice = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Axial length device:", true, "");
