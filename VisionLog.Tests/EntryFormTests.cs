@@ -112,6 +112,20 @@ namespace VisionLog.Tests
         }
 
         [Fact]
+        public void AChosenResultTypeLetsAnEyeWithoutResultTextCommit()
+        {
+            var builder = new EntryBuilder();
+            builder.AcuityResultType = AcuityResultType.Decimal;
+            builder.AlSamplesR.Raw = "24.7";
+            Assert.Equal("1 measurement ready to commit. ", builder.EntryInfo);
+
+            builder.AcuityTestR.Sph.Raw = "-1";
+            var acuity = new AcuityTest(new Refraction(-1M, 0M, null), AcuityResult.NewNoResult(AcuityResultType.Decimal), false);
+            Assert.Equal(List(M(EyeSide.Right, Measurement.NewAcuityTest(acuity)), M(EyeSide.Right, Measurement.NewAxialLength(new AxialLengthSet(null, List(0.0247M))))),
+                builder.entryCandidate.Value.Measurements);
+        }
+
+        [Fact]
         public void BothEyeSettersSetEachEye()
         {
             var builder = new EntryBuilder();

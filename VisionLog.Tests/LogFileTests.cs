@@ -68,6 +68,29 @@ namespace VisionLog.Tests
         }
 
         [Fact]
+        public void ACommentAloneIsCommitted()
+        {
+            string path = LogFile("");
+            var builder = new EntryBuilder();
+            builder.DateTimeLocal.Raw = "2024-03-01 10:00";
+            builder.TimeZoneOffset.Raw = "+01:00";
+            builder.Comment.Raw = "Only a note today.";
+            Assert.Equal("Text note ready to commit.", builder.EntryInfo);
+
+            Assert.True(builder.TryCommitWithValidCandidate(path));
+            Entry entry = Assert.Single(Xml.importLogFromFile(path).Entries).Value;
+            Assert.Equal(List("Only a note today."), entry.Comments);
+        }
+
+        [Fact]
+        public void ALoadedLogPrintsItsFields()
+        {
+            string text = Xml.importLogFromFile(LogFile(@"<Entry dateTimeOffset=""2024-03-01T10:00:00+01:00"" location=""Home"" />")).ToString();
+            Assert.Contains("Person = \"Ann\"", text);
+            Assert.Contains("Location = Some \"Home\"", text);
+        }
+
+        [Fact]
         public void ALogFolderListsValidAndBrokenFilesAndRescans()
         {
             string folder = Folder();

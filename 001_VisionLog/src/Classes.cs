@@ -20,6 +20,7 @@ namespace VisionLog {
     /// be added to each of those methods or equal entries could hash differently.
     /// </summary>
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class Entry : IEquatable<Entry>, IStructuralEquatable, IComparable<Entry>, IComparable, IStructuralComparable {
         internal DateTimeOffset timestamp;
         internal FSharpOption<String> location;
@@ -35,10 +36,15 @@ namespace VisionLog {
         /// Named after its type, it returns the timestamp field, which is also the first key of
         /// ordering.
         /// </summary>
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public DateTimeOffset DateTimeOffset => this.timestamp;
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public FSharpOption<String> Location => this.location;
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public FSharpList<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> Measurements => this.measurements;
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public FSharpList<CustomEntryData> CustomData => this.customEntries;
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
         public FSharpList<String> Comments => this.comments;
 
         public Entry(DateTimeOffset dateTimeOffset, FSharpOption<String> location, FSharpList<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> measurements, FSharpList<CustomEntryData> customData, FSharpList<String> comments) {
@@ -169,6 +175,7 @@ namespace VisionLog {
     }
 
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class Log : IEquatable<Log>, IStructuralEquatable, IComparable<Log>, IComparable, IStructuralComparable {
         internal String person;
         /// <summary>
@@ -177,7 +184,9 @@ namespace VisionLog {
         /// </summary>
         internal FSharpMap<DateTimeOffset, Entry> entries;
 
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public String Person => this.person;
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public FSharpMap<DateTimeOffset, Entry> Entries => this.entries;
 
         public Log(String person, FSharpMap<DateTimeOffset, Entry> entries) {
@@ -281,11 +290,14 @@ namespace VisionLog {
     /// equal measurements taken from different entries are unequal pairs.
     /// </summary>
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TransformedMeasurement : IEquatable<TransformedMeasurement>, IStructuralEquatable, IComparable<TransformedMeasurement>, IComparable, IStructuralComparable {
         internal Measurement measurement;
         internal Entry originalEntry;
 
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public Measurement Measurement => this.measurement;
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public Entry OriginalEntry => this.originalEntry;
 
         public TransformedMeasurement(Measurement measurement, Entry originalEntry) {

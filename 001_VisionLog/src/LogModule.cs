@@ -281,8 +281,8 @@ namespace VisionLog {
       }
 
       public override FSharpOption<AcuityResult> Invoke(decimal d) {
-        if (d < Convert.ToDecimal(Math.Log(Convert.ToDouble(minValidAcuityDecimal))) ||
-            d > Convert.ToDecimal(Math.Log(Convert.ToDouble(maxValidAcuityDecimal)))) {
+        if (d < Convert.ToDecimal(-Math.Log10(Convert.ToDouble(maxValidAcuityDecimal))) ||
+            d > Convert.ToDecimal(-Math.Log10(Convert.ToDouble(minValidAcuityDecimal)))) {
           return null;
         }
 

@@ -169,6 +169,7 @@ namespace VisionLog
         }
 
         [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class EyeReport : IEquatable<EyeReport>, IStructuralEquatable, IComparable<EyeReport>, IComparable, IStructuralComparable
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -189,6 +190,7 @@ namespace VisionLog
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal DateTimeOffset lastTimestamp;
 
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
             public DataPoint[] AcuityTests
             {
                 get
@@ -197,6 +199,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
             public DataPoint[] Autorefractions
             {
                 get
@@ -205,6 +208,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
             public DataPoint[] FocusReaches {
                 get
                 {
@@ -212,6 +216,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 3)]
             public DataPoint[] AxialLengths {
                 get
                 {
@@ -219,6 +224,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 4)]
             public DateTimeOffset FirstTime {
                 get
                 {
@@ -226,6 +232,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 5)]
             public DateTimeOffset LastTime {
                 get
                 {
@@ -398,6 +405,7 @@ namespace VisionLog
         }
 
         [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class DataRange : IEquatable<DataRange>, IStructuralEquatable, IComparable<DataRange>, IComparable, IStructuralComparable
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -412,6 +420,7 @@ namespace VisionLog
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal decimal rangeMax;
 
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
             public DateTimeOffset PeriodStart
             {
                 get
@@ -420,6 +429,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
             public DateTimeOffset PeriodEnd
             {
                 get
@@ -428,6 +438,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
             public decimal MinValue
             {
                 get
@@ -436,6 +447,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 3)]
             public decimal MaxValue
             {
                 get
@@ -609,6 +621,7 @@ namespace VisionLog
         }
 
         [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class DataPoint : IEquatable<DataPoint>, IStructuralEquatable, IComparable<DataPoint>, IComparable, IStructuralComparable
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -620,6 +633,7 @@ namespace VisionLog
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal decimal pointError;
 
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
             public DateTimeOffset Time
             {
                 get
@@ -628,6 +642,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
             public decimal Value
             {
                 get
@@ -636,6 +651,7 @@ namespace VisionLog
                 }
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
             public decimal ErrorTotal
             {
                 get

@@ -8,6 +8,7 @@ using Microsoft.FSharp.Core;
 namespace VisionLog
 {
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TransformedLog : IEquatable<TransformedLog>, IStructuralEquatable, IComparable<TransformedLog>, IComparable, IStructuralComparable
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -26,6 +27,7 @@ namespace VisionLog
             this.rightTransformed = rTransformed;
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public Log Original
         {
             get
@@ -34,6 +36,7 @@ namespace VisionLog
             }
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public TransformedSingleEyeSet LTransformed
         {
             get
@@ -42,6 +45,7 @@ namespace VisionLog
             }
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public TransformedSingleEyeSet RTransformed
         {
             get
@@ -234,6 +238,7 @@ namespace VisionLog
     }
     
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TransformedSingleEyeSet : IEquatable<TransformedSingleEyeSet>, IStructuralEquatable, IComparable<TransformedSingleEyeSet>, IComparable, IStructuralComparable
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -256,6 +261,7 @@ namespace VisionLog
             this.latestAutorefraction = latestAR;
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public FSharpList<TransformedMeasurement> Measurements
         {
             get
@@ -264,6 +270,7 @@ namespace VisionLog
             }
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public FSharpOption<AxialLengthSet> LatestAL
         {
             get
@@ -272,6 +279,7 @@ namespace VisionLog
             }
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public FSharpOption<FocusReachTest> LatestFR
         {
             get
@@ -280,6 +288,7 @@ namespace VisionLog
             }
         }
         
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public FSharpOption<Autorefraction> LatestAR
         {
             get

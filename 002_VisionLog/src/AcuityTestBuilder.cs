@@ -136,7 +136,7 @@ namespace VisionLog
             else
             {
                 var acuityTestBuilder1 = this;
-                var acuityTestBuilder2 = LogModule.tryReadAcuityResult(resultType, FSharpOption<string>.Some(rawResult));
+                var acuityTestBuilder2 = LogModule.tryReadAcuityResult(resultType, flag ? null : FSharpOption<string>.Some(rawResult));
                 acuityTestBuilder1.resultOut = acuityTestBuilder2 == null ? OutputState<AcuityResult>.NewInvalid($"Invalid acuity result for result type {resultType.ToString()}.") : OutputState<AcuityResult>.NewActive((fSharpOption = acuityTestBuilder2).Value);
             }
             builder.contents.Notify("ResultOutState");

@@ -66,7 +66,7 @@ namespace VisionLog {
             foreach (var onChange in new[] {
                 focusReachL.OutCell.OnChange, focusReachR.OutCell.OnChange, acuityTestL.OutCell.OnChange, acuityTestR.OutCell.OnChange,
                 autorefractionL.OutCell.OnChange, autorefractionR.OutCell.OnChange, alSamplesL.OnChange, alSamplesR.OnChange,
-                alDevice.OnChange, dateTimeLocal.OnChange, timeZoneOffset.OnChange, location.OnChange
+                alDevice.OnChange, dateTimeLocal.OnChange, timeZoneOffset.OnChange, location.OnChange, comment.OnChange
             })
                 onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
             reevaluate();
@@ -235,8 +235,7 @@ namespace VisionLog {
                             DateTime.SpecifyKind(Operators.DefaultArg(dateTimeLocal.OutOption, DateTime.Now), DateTimeKind.Unspecified),
                             timeZoneOffset.OutOption.Value);
 
-                    // We presently have no good way of collecting comments from the user.
-                    FSharpList<string> commentsCan = SeqModule.ToList(Enumerable.Empty<string>());
+                    FSharpList<string> commentsCan = OptionModule.ToList(comment.OutOption);
 
                     int measCanLength = measCan.Length;
                     if (measCan.TailOrNull == null && commentsCan.TailOrNull == null) {

@@ -4,6 +4,7 @@ using Microsoft.FSharp.Core;
 
 namespace VisionLog
 {
+    [CompilationMapping(SourceConstructFlags.SumType)]
     public abstract class OutputState<Out> : IEquatable<OutputState<Out>>, IStructuralEquatable, IComparable<OutputState<Out>>, IComparable, IStructuralComparable
     {
         internal static readonly OutputState<Out> inactiveInstance = new _Inactive();
@@ -12,10 +13,12 @@ namespace VisionLog
         {
         }
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static OutputState<Out> NewActive(Out item) => new Active(item);
 
-        public static OutputState<Out> Inactive => inactiveInstance;
+        public static OutputState<Out> Inactive { [CompilationMapping(SourceConstructFlags.UnionCase, 1)] get => inactiveInstance; }
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
         public static OutputState<Out> NewInvalid(string errorMessage) => new Invalid(errorMessage);
 
         public bool IsActive => this is Active;
@@ -152,6 +155,7 @@ namespace VisionLog
                 this.item = item;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
             public Out Item => item;
         }
 
@@ -171,6 +175,7 @@ namespace VisionLog
                 this._errorMessage = _errorMessage;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
             public string errorMessage => _errorMessage;
         }
     }
