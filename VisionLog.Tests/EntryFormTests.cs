@@ -77,6 +77,14 @@ namespace VisionLog.Tests
             AssertParsed(BuilderHelpers.tryParseTimeZoneOffset, "CET", null, "TimeSpan parsing failed.");
         }
 
+        [Fact]
+        public void DatesAndDecimalsReadAlikeWhereDayComesBeforeMonth() =>
+            InCulture("de-DE", () =>
+            {
+                AssertParsed(BuilderHelpers.tryParseDateTime, "03/01/2024 10:30", new DateTime(2024, 3, 1, 10, 30, 0), null);
+                AssertParsed(BuilderHelpers.tryParseDiopters, "-2.5", -2.5M, null);
+            });
+
         static void AssertParsed<T>(FSharpFunc<string, FSharpResult<T, string>> parser, string raw, object value, string error)
         {
             FSharpResult<T, string> result = parser.Invoke(raw);

@@ -140,6 +140,15 @@ namespace VisionLog.Tests
         }
 
         [Fact]
+        public void LocalTimesReadAlikeUnderAnotherCalendar() =>
+            InCulture("th-TH", () =>
+            {
+                string path = LogFile(@"<Entry dateTimeOffset=""2024-03-01T11:00:00+01:00"" dateTimeLocal=""2024-03-01 11:00"" /><Entry dateTimeLocal=""2024-03-02 11:00"" />");
+                Assert.Equal(new[] { new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 2, 11, 0, 0) },
+                    Xml.importLogFromFile(path).Entries.Select(e => e.Value.DateTimeOffset.DateTime));
+            });
+
+        [Fact]
         public void EachMeasurementKindSurvivesExportAndImport()
         {
             string path = LogFile("");

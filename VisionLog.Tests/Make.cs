@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -34,6 +35,15 @@ namespace VisionLog.Tests
 
         public static Measurement AxialLength(params decimal[] samples) =>
             Measurement.NewAxialLength(new AxialLengthSet(Some("IOLMaster"), List(samples)));
+
+        /// <summary>Runs the test as on a machine of the named regional settings.</summary>
+        public static void InCulture(string name, Action test)
+        {
+            CultureInfo machine = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try { test(); }
+            finally { CultureInfo.CurrentCulture = machine; }
+        }
 
         public static string Folder()
         {

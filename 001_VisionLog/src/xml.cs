@@ -170,11 +170,11 @@ public static partial class Xml
     DateTimeOffset ec;
     if (matchValue != null &&
       matchValue_1 != null &&
-      DateTime.Parse(matchValue_1.Value) == matchValue.Value.DateTime) {
+      DateTime.Parse(matchValue_1.Value, System.Globalization.CultureInfo.InvariantCulture) == matchValue.Value.DateTime) {
       ec = matchValue.Value;
     }
     else if (matchValue == null && matchValue_1 != null) {
-      DateTime dt = DateTime.Parse(matchValue_1.Value);
+      DateTime dt = DateTime.Parse(matchValue_1.Value, System.Globalization.CultureInfo.InvariantCulture);
       ec = new DateTimeOffset(dt, TimeZone.CurrentTimeZone.GetUtcOffset(dt));
     }
     else if (matchValue != null && matchValue_1 == null) {

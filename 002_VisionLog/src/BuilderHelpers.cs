@@ -31,7 +31,7 @@ namespace VisionLog
 
         internal static FSharpOption<decimal> parseDecimalString(string s) {
             decimal outDecimal;
-            if (decimal.TryParse(s, out outDecimal)) 
+            if (decimal.TryParse(s, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out outDecimal)) 
                 return FSharpOption<decimal>.Some(outDecimal);
             else
                 return null; 

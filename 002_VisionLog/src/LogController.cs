@@ -748,7 +748,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpOption<global::System.DateTime> Invoke(string raw)
             {
                 global::System.DateTime value;
-                bool flag = global::System.DateTime.TryParse(raw, out value);
+                bool flag = global::System.DateTime.TryParse(raw, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.DateTimeStyles.None, out value);
                 if (flag)
                 {
                     return global::Microsoft.FSharp.Core.FSharpOption<global::System.DateTime>.Some(value);
