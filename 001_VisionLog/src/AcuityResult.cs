@@ -317,7 +317,7 @@ namespace VisionLog
             var num = 0;
             // With num at 0 the tag term is (0 << 6) + (0 >> 2) = 0, so the hash is -1640531527
             // plus the reason's hash under comp.
-            num = (-1640531527 + (ai.item.GetHashCode(comp) + ((num << 6) + (num >> 2))));
+            num = (RecordHash.GoldenRatio + (ai.item.GetHashCode(comp) + ((num << 6) + (num >> 2))));
             return num;
           }
         case 1:
@@ -326,28 +326,28 @@ namespace VisionLog
             var num = 1;
             // Tag 1 gives (1 << 6) + (1 >> 2) = 64 + 0 = 64, so Decimal x hashes to -1640531527 +
             // hash(x) + 64.
-            return (-1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ak.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ak.item) + ((num << 6) + (num >> 2))));
           }
         case 2:
           {
             var am = this as global::VisionLog.AcuityResult.LogMAR;
             var num = 2;
             // Tag 2 gives 128 + 0 = 128.
-            return (-1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, am.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, am.item) + ((num << 6) + (num >> 2))));
           }
         case 3:
           {
             var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
             var num = 3;
             // Tag 3 gives 192 + 0 = 192.
-            return (-1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ao.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ao.item) + ((num << 6) + (num >> 2))));
           }
         case 4:
           {
             var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
             var num = 4;
             // Tag 4 gives 256 + 1 = 257, the first case where the right shift adds anything.
-            return (-1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, aq.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, aq.item) + ((num << 6) + (num >> 2))));
           }
       }
       // Reached only for a tag outside 0..4, since every case above returns.

@@ -120,11 +120,11 @@ namespace VisionLog {
                 return 0;
             }
             int num = 0;
-            num = -1640531527 + (this.comments.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.customEntries.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.measurements.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<String>>(comp, this.location) + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, this.timestamp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (this.comments.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (this.customEntries.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (this.measurements.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<String>>(comp, this.location) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, this.timestamp) + ((num << 6) + (num >> 2)));
             return num;
         }
 
@@ -251,9 +251,9 @@ namespace VisionLog {
                 return 0;
             }
             int num = 0;
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpMap<DateTimeOffset, Entry>>(comp, this.entries) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpMap<DateTimeOffset, Entry>>(comp, this.entries) + ((num << 6) + (num >> 2)));
             int personHash = this.person != null ? this.person.GetHashCode() : 0;
-            num = -1640531527 + (personHash + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (personHash + ((num << 6) + (num >> 2)));
             return num;
         }
 
@@ -363,8 +363,8 @@ namespace VisionLog {
                 return 0;
             }
             int num = 0;
-            num = -1640531527 + (this.originalEntry.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.measurement.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (this.originalEntry.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+            num = RecordHash.GoldenRatio + (this.measurement.GetHashCode(comp) + ((num << 6) + (num >> 2)));
             return num;
         }
 

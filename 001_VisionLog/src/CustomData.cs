@@ -140,8 +140,7 @@ namespace VisionLog
                 // Fields are folded from last to first. Because num starts at 0, the shift terms
                 // vanish here and this step is the constant plus the Value hash. The Key step then
                 // mixes that result, shifted left by 6 and right by 2, with the Key hash.
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, this.valueOption) + ((num << 6) + (num >> 2)));
-                int num4 = -1640531527;
+                num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, this.valueOption) + ((num << 6) + (num >> 2)));
                 string text = this.keyText;
                 int num5;
                 if (text != null)
@@ -154,7 +153,7 @@ namespace VisionLog
                     // equal.
                     num5 = 0;
                 }
-                num = num4 + (num5 + ((num << 6) + (num >> 2)));
+                num = RecordHash.GoldenRatio + (num5 + ((num << 6) + (num >> 2)));
                 return num;
             }
             return 0;

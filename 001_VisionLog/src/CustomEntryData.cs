@@ -170,11 +170,10 @@ namespace VisionLog
                 int num = 0;
                 // Fields are folded from last to first. Eye goes first: num is still 0, so the
                 // shift terms vanish and the result is the constant plus the Eye hash.
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<EyeSide>>(comp, this.eyeOption) + ((num << 6) + (num >> 2)));
+                num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<EyeSide>>(comp, this.eyeOption) + ((num << 6) + (num >> 2)));
                 // Value is mixed in next, adding the previous result shifted left by 6 and right
                 // by 2; Key follows in the same way.
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, this.valueOption) + ((num << 6) + (num >> 2)));
-                int num3 = -1640531527;
+                num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, this.valueOption) + ((num << 6) + (num >> 2)));
                 string text = this.keyText;
                 int num4;
                 if (text != null)
@@ -186,7 +185,7 @@ namespace VisionLog
                     // A null key contributes 0, matching equality, where two null keys are equal.
                     num4 = 0;
                 }
-                num = num3 + (num4 + ((num << 6) + (num >> 2)));
+                num = RecordHash.GoldenRatio + (num4 + ((num << 6) + (num >> 2)));
                 return num;
             }
             return 0;

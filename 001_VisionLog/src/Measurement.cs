@@ -244,23 +244,23 @@ namespace VisionLog
                     tmp = 0;
                     // With tag 0 both shift terms are 0, so the result is just the constant plus
                     // the payload hash.
-                    tmp = -1640531527 + (alphaAcutiyTest.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
+                    tmp = RecordHash.GoldenRatio + (alphaAcutiyTest.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
 
                 case 1:
                     Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction)this;
                     tmp = 1;
-                    tmp = -1640531527 + (alphaAutorefraction.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
+                    tmp = RecordHash.GoldenRatio + (alphaAutorefraction.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
                 case 2:
                     Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach)this;
                     tmp = 2;
-                    tmp = -1640531527 + (alphaFocusReach.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
+                    tmp = RecordHash.GoldenRatio + (alphaFocusReach.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
                 case 3:
                     Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength)this;
                     tmp = 3;
-                    tmp = -1640531527 + (alphaAxialLength.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
+                    tmp = RecordHash.GoldenRatio + (alphaAxialLength.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
 
             }

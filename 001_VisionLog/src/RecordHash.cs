@@ -5,7 +5,7 @@ namespace VisionLog
 {
     internal static class RecordHash
     {
-        private const int GoldenRatio = -1640531527;
+        internal const int GoldenRatio = -1640531527;
 
         internal static int Combine(int hash, int value)
         {

@@ -308,12 +308,12 @@ namespace VisionLog
                 if (this != null)
                 {
                     int num = 0;
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, lastTimestamp) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, firstTimestamp) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, axialLengthPoints) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, focusReachPoints) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, autorefractionPoints) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, acuityPoints) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, lastTimestamp) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, firstTimestamp) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, axialLengthPoints) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, focusReachPoints) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, autorefractionPoints) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DataPoint[]>(comp, acuityPoints) + ((num << 6) + (num >> 2)));
                     return num;
                 }
                 return 0;
@@ -542,10 +542,10 @@ namespace VisionLog
                 if (this != null)
                 {
                     int num = 0;
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, rangeMax) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, rangeMin) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, rangeEnd) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, rangeStart) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, rangeMax) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, rangeMin) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, rangeEnd) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, rangeStart) + ((num << 6) + (num >> 2)));
                     return num;
                 }
                 return 0;
@@ -735,9 +735,9 @@ namespace VisionLog
                 if (this != null)
                 {
                     int num = 0;
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, pointError) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, pointValue) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, pointTime) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, pointError) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, pointValue) + ((num << 6) + (num >> 2)));
+                    num = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTimeOffset>(comp, pointTime) + ((num << 6) + (num >> 2)));
                     return num;
                 }
                 return 0;

@@ -197,14 +197,14 @@ namespace VisionLog
                     {
                         TransferProtocol.MessageToServer.Authenticate authenticate = (TransferProtocol.MessageToServer.Authenticate) this;
                         hash = 0;
-                        hash = -1640531527 + ((((text = authenticate._password) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
-                        hash = -1640531527 + ((((text = authenticate._uniqueName) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                        hash = RecordHash.GoldenRatio + ((((text = authenticate._password) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                        hash = RecordHash.GoldenRatio + ((((text = authenticate._uniqueName) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
                         return hash;
                     }
                     TransferProtocol.MessageToServer.UpdateLog log = (TransferProtocol.MessageToServer.UpdateLog) this;
                     hash = 1;
-                    hash = -1640531527 + ((((text = log._xml) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + ((((text = log._filename) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = RecordHash.GoldenRatio + ((((text = log._xml) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = RecordHash.GoldenRatio + ((((text = log._filename) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
                     return hash;
                 }
                 return 0;
@@ -632,13 +632,13 @@ namespace VisionLog
                     {
                         TransferProtocol.MessageToClient.TextMessage message = (TransferProtocol.MessageToClient.TextMessage) this;
                         hash = 0;
-                        hash = -1640531527 + ((((text = message.item) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                        hash = RecordHash.GoldenRatio + ((((text = message.item) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
                         return hash;
                     }
                     TransferProtocol.MessageToClient.LogDelivery delivery = (TransferProtocol.MessageToClient.LogDelivery) this;
                     hash = 1;
-                    hash = -1640531527 + ((((text = delivery._xml) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + ((((text = delivery._fileName) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = RecordHash.GoldenRatio + ((((text = delivery._xml) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = RecordHash.GoldenRatio + ((((text = delivery._fileName) != null) ? text.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
                     return hash;
                 }
                 return 0;

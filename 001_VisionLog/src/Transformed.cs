@@ -140,9 +140,9 @@ namespace VisionLog
             if (this != null)
             {
                 int objHashCode = 0;
-                objHashCode = -1640531527 + (this.rightTransformed.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
-                objHashCode = -1640531527 + (this.leftTransformed.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
-                objHashCode = -1640531527 + (this.original.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (this.rightTransformed.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (this.leftTransformed.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (this.original.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
                 return objHashCode;
             }
             else
@@ -399,10 +399,10 @@ namespace VisionLog
             if (this != null)
             {
                 int objHashCode = 0;
-                objHashCode = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<Autorefraction>>(comp, this.latestAutorefraction) + (objHashCode << 6) + (objHashCode >> 2));
-                objHashCode = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<FocusReachTest>>(comp, this.latestFocusReach) + (objHashCode << 6) + (objHashCode >> 2));
-                objHashCode = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<AxialLengthSet>>(comp, this.latestAxialLength) + (objHashCode << 6) + (objHashCode >> 2));
-                objHashCode = -1640531527 + (this.measurements.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<Autorefraction>>(comp, this.latestAutorefraction) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<FocusReachTest>>(comp, this.latestFocusReach) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<AxialLengthSet>>(comp, this.latestAxialLength) + (objHashCode << 6) + (objHashCode >> 2));
+                objHashCode = RecordHash.GoldenRatio + (this.measurements.GetHashCode(comp) + (objHashCode << 6) + (objHashCode >> 2));
                 return objHashCode;
             }
             else
