@@ -194,37 +194,37 @@ namespace VisionLog
             case 0:
             default:
               {
-                var ai = this as global::VisionLog.AcuityResult.NoResult;
-                var aj = obj as global::VisionLog.AcuityResult.NoResult;
+                var thisCase = this as global::VisionLog.AcuityResult.NoResult;
+                var otherCase = obj as global::VisionLog.AcuityResult.NoResult;
                 // Reasons are compared through AcuityResultType's comparer-taking CompareTo with
                 // FSharp.Core's generic comparer, so their order is whatever that type defines.
-                return ai.item.CompareTo(aj.item, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
+                return thisCase.item.CompareTo(otherCase.item, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
               }
             case 1:
               {
-                var ak = this as global::VisionLog.AcuityResult.Decimal;
-                var al = obj as global::VisionLog.AcuityResult.Decimal;
+                var thisCase = this as global::VisionLog.AcuityResult.Decimal;
+                var otherCase = obj as global::VisionLog.AcuityResult.Decimal;
                 // decimal.Compare compares numeric value, so 1.0 and 1.00 tie with 0 even though
                 // their scales differ.
-                return decimal.Compare(ak.item, al.item);
+                return decimal.Compare(thisCase.item, otherCase.item);
               }
             case 2:
               {
-                var am = this as global::VisionLog.AcuityResult.LogMAR;
-                var an = obj as global::VisionLog.AcuityResult.LogMAR;
-                return decimal.Compare(am.item, an.item);
+                var thisCase = this as global::VisionLog.AcuityResult.LogMAR;
+                var otherCase = obj as global::VisionLog.AcuityResult.LogMAR;
+                return decimal.Compare(thisCase.item, otherCase.item);
               }
             case 3:
               {
-                var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
-                var ap = obj as global::VisionLog.AcuityResult.MetricSnellen6;
-                return decimal.Compare(ao.item, ap.item);
+                var thisCase = this as global::VisionLog.AcuityResult.MetricSnellen6;
+                var otherCase = obj as global::VisionLog.AcuityResult.MetricSnellen6;
+                return decimal.Compare(thisCase.item, otherCase.item);
               }
             case 4:
               {
-                var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
-                var ar = obj as global::VisionLog.AcuityResult.ImperialSnellen20;
-                return decimal.Compare(aq.item, ar.item);
+                var thisCase = this as global::VisionLog.AcuityResult.ImperialSnellen20;
+                var otherCase = obj as global::VisionLog.AcuityResult.ImperialSnellen20;
+                return decimal.Compare(thisCase.item, otherCase.item);
               }
           }
         else
@@ -264,37 +264,37 @@ namespace VisionLog
             case 0:
             default:
               {
-                var ai = this as global::VisionLog.AcuityResult.NoResult;
-                var aj = obj2 as global::VisionLog.AcuityResult.NoResult;
+                var thisCase = this as global::VisionLog.AcuityResult.NoResult;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.NoResult;
                 // The caller's comparer flows into the reason comparison, so a custom comparer can
                 // change how NoResult cases order but not how measurements order.
-                return ai.item.CompareTo(aj.item, comp);
+                return thisCase.item.CompareTo(otherCase.item, comp);
               }
             case 1:
               {
-                var ak = this as global::VisionLog.AcuityResult.Decimal;
-                var al = obj2 as global::VisionLog.AcuityResult.Decimal;
+                var thisCase = this as global::VisionLog.AcuityResult.Decimal;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.Decimal;
                 // Comparer<decimal>.Default gives the same sign as decimal.Compare in the typed
                 // overload, keeping both CompareTo paths in agreement.
-                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(ak.item, al.item);
+                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(thisCase.item, otherCase.item);
               }
             case 2:
               {
-                var am = this as global::VisionLog.AcuityResult.LogMAR;
-                var an = obj2 as global::VisionLog.AcuityResult.LogMAR;
-                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(am.item, an.item);
+                var thisCase = this as global::VisionLog.AcuityResult.LogMAR;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.LogMAR;
+                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(thisCase.item, otherCase.item);
               }
             case 3:
               {
-                var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
-                var ap = obj2 as global::VisionLog.AcuityResult.MetricSnellen6;
-                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(ao.item, ap.item);
+                var thisCase = this as global::VisionLog.AcuityResult.MetricSnellen6;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.MetricSnellen6;
+                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(thisCase.item, otherCase.item);
               }
             case 4:
               {
-                var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
-                var ar = obj2 as global::VisionLog.AcuityResult.ImperialSnellen20;
-                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(aq.item, ar.item);
+                var thisCase = this as global::VisionLog.AcuityResult.ImperialSnellen20;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.ImperialSnellen20;
+                return global::System.Collections.Generic.Comparer<decimal>.Default.Compare(thisCase.item, otherCase.item);
               }
           }
         else
@@ -313,41 +313,41 @@ namespace VisionLog
       {
         case 0:
           {
-            var ai = (global::VisionLog.AcuityResult.NoResult)this;
+            var thisCase = (global::VisionLog.AcuityResult.NoResult)this;
             var num = 0;
             // With num at 0 the tag term is (0 << 6) + (0 >> 2) = 0, so the hash is -1640531527
             // plus the reason's hash under comp.
-            num = (RecordHash.GoldenRatio + (ai.item.GetHashCode(comp) + ((num << 6) + (num >> 2))));
+            num = (RecordHash.GoldenRatio + (thisCase.item.GetHashCode(comp) + ((num << 6) + (num >> 2))));
             return num;
           }
         case 1:
           {
-            var ak = this as global::VisionLog.AcuityResult.Decimal;
+            var thisCase = this as global::VisionLog.AcuityResult.Decimal;
             var num = 1;
             // Tag 1 gives (1 << 6) + (1 >> 2) = 64 + 0 = 64, so Decimal x hashes to -1640531527 +
             // hash(x) + 64.
-            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ak.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, thisCase.item) + ((num << 6) + (num >> 2))));
           }
         case 2:
           {
-            var am = this as global::VisionLog.AcuityResult.LogMAR;
+            var thisCase = this as global::VisionLog.AcuityResult.LogMAR;
             var num = 2;
             // Tag 2 gives 128 + 0 = 128.
-            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, am.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, thisCase.item) + ((num << 6) + (num >> 2))));
           }
         case 3:
           {
-            var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
+            var thisCase = this as global::VisionLog.AcuityResult.MetricSnellen6;
             var num = 3;
             // Tag 3 gives 192 + 0 = 192.
-            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, ao.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, thisCase.item) + ((num << 6) + (num >> 2))));
           }
         case 4:
           {
-            var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
+            var thisCase = this as global::VisionLog.AcuityResult.ImperialSnellen20;
             var num = 4;
             // Tag 4 gives 256 + 1 = 257, the first case where the right shift adds anything.
-            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, aq.item) + ((num << 6) + (num >> 2))));
+            return (RecordHash.GoldenRatio + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<decimal>(comp, thisCase.item) + ((num << 6) + (num >> 2))));
           }
       }
       // Reached only for a tag outside 0..4, since every case above returns.
@@ -384,35 +384,35 @@ namespace VisionLog
             case 0:
             default:
               {
-                var ai = this as global::VisionLog.AcuityResult.NoResult;
-                var aj = obj2 as global::VisionLog.AcuityResult.NoResult;
-                return ai.item.Equals(aj.item, comp);
+                var thisCase = this as global::VisionLog.AcuityResult.NoResult;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.NoResult;
+                return thisCase.item.Equals(otherCase.item, comp);
               }
             case 1:
               {
-                var ak = this as global::VisionLog.AcuityResult.Decimal;
-                var al = obj2 as global::VisionLog.AcuityResult.Decimal;
+                var thisCase = this as global::VisionLog.AcuityResult.Decimal;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.Decimal;
                 // Decimal == compares numeric value, so 0.50 equals 0.5, matching decimal.Compare
                 // returning 0 for the same pair.
-                return ak.item == al.item;
+                return thisCase.item == otherCase.item;
               }
             case 2:
               {
-                var am = this as global::VisionLog.AcuityResult.LogMAR;
-                var an = obj2 as global::VisionLog.AcuityResult.LogMAR;
-                return am.item == an.item;
+                var thisCase = this as global::VisionLog.AcuityResult.LogMAR;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.LogMAR;
+                return thisCase.item == otherCase.item;
               }
             case 3:
               {
-                var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
-                var ap = obj2 as global::VisionLog.AcuityResult.MetricSnellen6;
-                return ao.item == ap.item;
+                var thisCase = this as global::VisionLog.AcuityResult.MetricSnellen6;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.MetricSnellen6;
+                return thisCase.item == otherCase.item;
               }
             case 4:
               {
-                var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
-                var ar = obj2 as global::VisionLog.AcuityResult.ImperialSnellen20;
-                return aq.item == ar.item;
+                var thisCase = this as global::VisionLog.AcuityResult.ImperialSnellen20;
+                var otherCase = obj2 as global::VisionLog.AcuityResult.ImperialSnellen20;
+                return thisCase.item == otherCase.item;
               }
           }
         else
@@ -438,35 +438,35 @@ namespace VisionLog
             case 0:
             default:
               {
-                var ai = this as global::VisionLog.AcuityResult.NoResult;
-                var aj = obj as global::VisionLog.AcuityResult.NoResult;
+                var thisCase = this as global::VisionLog.AcuityResult.NoResult;
+                var otherCase = obj as global::VisionLog.AcuityResult.NoResult;
                 // No comparer is passed, so AcuityResultType decides reason equality by its own
                 // Equals.
-                return ai.item.Equals(aj.item);
+                return thisCase.item.Equals(otherCase.item);
               }
             case 1:
               {
-                var ak = this as global::VisionLog.AcuityResult.Decimal;
-                var al = obj as global::VisionLog.AcuityResult.Decimal;
-                return ak.item == al.item;
+                var thisCase = this as global::VisionLog.AcuityResult.Decimal;
+                var otherCase = obj as global::VisionLog.AcuityResult.Decimal;
+                return thisCase.item == otherCase.item;
               }
             case 2:
               {
-                var am = this as global::VisionLog.AcuityResult.LogMAR;
-                var an = obj as global::VisionLog.AcuityResult.LogMAR;
-                return am.item == an.item;
+                var thisCase = this as global::VisionLog.AcuityResult.LogMAR;
+                var otherCase = obj as global::VisionLog.AcuityResult.LogMAR;
+                return thisCase.item == otherCase.item;
               }
             case 3:
               {
-                var ao = this as global::VisionLog.AcuityResult.MetricSnellen6;
-                var ap = obj as global::VisionLog.AcuityResult.MetricSnellen6;
-                return ao.item == ap.item;
+                var thisCase = this as global::VisionLog.AcuityResult.MetricSnellen6;
+                var otherCase = obj as global::VisionLog.AcuityResult.MetricSnellen6;
+                return thisCase.item == otherCase.item;
               }
             case 4:
               {
-                var aq = this as global::VisionLog.AcuityResult.ImperialSnellen20;
-                var ar = obj as global::VisionLog.AcuityResult.ImperialSnellen20;
-                return aq.item == ar.item;
+                var thisCase = this as global::VisionLog.AcuityResult.ImperialSnellen20;
+                var otherCase = obj as global::VisionLog.AcuityResult.ImperialSnellen20;
+                return thisCase.item == otherCase.item;
               }
           }
         else
