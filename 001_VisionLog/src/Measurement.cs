@@ -139,23 +139,23 @@ namespace VisionLog
                 // branch match.
                 switch (this.Tag) {
                 case 0:
-                    var alphaAcutiyTest = (AcuityTest)(object)this;
-                    var bravoAcutiyTest = (Measurement.AcuityTest)(object)obj;
+                    var alphaAcuityTest = (AcuityTest)this;
+                    var bravoAcuityTest = (Measurement.AcuityTest)obj;
                     // Payloads are compared structurally with FSharp.Core's generic comparer,
                     // whereas the IComparer overload uses the comparer the caller supplies.
-                    return (alphaAcutiyTest.item.CompareTo((object)bravoAcutiyTest.item, LanguagePrimitives.GenericComparer));
+                    return (alphaAcuityTest.item.CompareTo(bravoAcuityTest.item, LanguagePrimitives.GenericComparer));
                 case 1:
-                    var alphaAutorefraction = (Measurement.Autorefraction)(object)this;
-                    var bravoAutorefraction = (Measurement.Autorefraction)(object)obj;
-                    return (alphaAutorefraction.item.CompareTo((object)bravoAutorefraction.item, LanguagePrimitives.GenericComparer));
+                    var alphaAutorefraction = (Measurement.Autorefraction)this;
+                    var bravoAutorefraction = (Measurement.Autorefraction)obj;
+                    return (alphaAutorefraction.item.CompareTo(bravoAutorefraction.item, LanguagePrimitives.GenericComparer));
                 case 2:                    
-                            var alphaFocusReach = (Measurement.FocusReach)(object)this;
-                            var bravoFocusReach = (Measurement.FocusReach)(object)obj;
-                            return (alphaFocusReach.item.CompareTo((object)bravoFocusReach.item, LanguagePrimitives.GenericComparer));
+                            var alphaFocusReach = (Measurement.FocusReach)this;
+                            var bravoFocusReach = (Measurement.FocusReach)obj;
+                            return (alphaFocusReach.item.CompareTo(bravoFocusReach.item, LanguagePrimitives.GenericComparer));
                 case 3:                   
-                            var alphaAxialLength = (Measurement.AxialLength)(object)this;
-                            var bravoAxialLength = (Measurement.AxialLength)(object)obj;
-                            return (alphaAxialLength.item.CompareTo((object)bravoAxialLength.item, LanguagePrimitives.GenericComparer));
+                            var alphaAxialLength = (Measurement.AxialLength)this;
+                            var bravoAxialLength = (Measurement.AxialLength)obj;
+                            return (alphaAxialLength.item.CompareTo(bravoAxialLength.item, LanguagePrimitives.GenericComparer));
                     }
 
                 // Reached only if the tag falls outside 0 to 3.
@@ -199,21 +199,21 @@ namespace VisionLog
             switch (this.Tag)
             {
               case 0:
-                Measurement.AcuityTest alphaAcutiyTest = (Measurement.AcuityTest) this;
-                Measurement.AcuityTest bravoAcutiyTest = (Measurement.AcuityTest) other;
-                return alphaAcutiyTest.item.CompareTo((object) bravoAcutiyTest.item, comp);
+                Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest) this;
+                Measurement.AcuityTest bravoAcuityTest = (Measurement.AcuityTest) other;
+                return alphaAcuityTest.item.CompareTo(bravoAcuityTest.item, comp);
               case 1:
                 Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction) this;
                 Measurement.Autorefraction bravoAutorefraction = (Measurement.Autorefraction) other;
-                return alphaAutorefraction.item.CompareTo((object) bravoAutorefraction.item, comp);
+                return alphaAutorefraction.item.CompareTo(bravoAutorefraction.item, comp);
               case 2:
                 Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach) this;
                 Measurement.FocusReach bravoFocusReach = (Measurement.FocusReach) other;
-                return alphaFocusReach.item.CompareTo((object) bravoFocusReach.item, comp);
+                return alphaFocusReach.item.CompareTo(bravoFocusReach.item, comp);
               case 3:
                 Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength) this;
                 Measurement.AxialLength bravoAxialLength = (Measurement.AxialLength) other;
-                return alphaAxialLength.item.CompareTo((object) bravoAxialLength.item, comp);
+                return alphaAxialLength.item.CompareTo(bravoAxialLength.item, comp);
             }
             // Reached only if the tag falls outside 0 to 3.
             return 0;
@@ -240,11 +240,11 @@ namespace VisionLog
             switch (Tag)
             {
                 case 0:
-                    Measurement.AcuityTest alphaAcutiyTest = (Measurement.AcuityTest)this;
+                    Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest)this;
                     tmp = 0;
                     // With tag 0 both shift terms are 0, so the result is just the constant plus
                     // the payload hash.
-                    tmp = RecordHash.GoldenRatio + (alphaAcutiyTest.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
+                    tmp = RecordHash.GoldenRatio + (alphaAcuityTest.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
 
                 case 1:
@@ -304,26 +304,26 @@ namespace VisionLog
                 switch (Tag)
                 {
                     case 0:
-                        Measurement.AcuityTest alphaAcutiyTestObj = (Measurement.AcuityTest)(object)this;
-                        Measurement.AcuityTest bravoAcutiyTestObj = (Measurement.AcuityTest)(object)objAsMeasurement;
+                        Measurement.AcuityTest alphaAcuityTestObj = (Measurement.AcuityTest)this;
+                        Measurement.AcuityTest bravoAcuityTestObj = (Measurement.AcuityTest)objAsMeasurement;
                         // The payload comparison receives comp, so nested values are compared with
                         // the caller's comparer.
-                        return alphaAcutiyTestObj.item.Equals((object)bravoAcutiyTestObj.item, comp);
+                        return alphaAcuityTestObj.item.Equals(bravoAcuityTestObj.item, comp);
 
 
                     case 1:
-                        Measurement.Autorefraction alphaAutorefractionObj = (Measurement.Autorefraction)(object)this;
-                        Measurement.Autorefraction bravoAutorefractionObj = (Measurement.Autorefraction)(object)objAsMeasurement;
-                        return alphaAutorefractionObj.item.Equals((object)bravoAutorefractionObj.item, comp);
+                        Measurement.Autorefraction alphaAutorefractionObj = (Measurement.Autorefraction)this;
+                        Measurement.Autorefraction bravoAutorefractionObj = (Measurement.Autorefraction)objAsMeasurement;
+                        return alphaAutorefractionObj.item.Equals(bravoAutorefractionObj.item, comp);
 
                     case 2:
-                        Measurement.FocusReach alphaFocusReachObj = (Measurement.FocusReach)(object)this;
-                        Measurement.FocusReach bravoFocusReachObj = (Measurement.FocusReach)(object)objAsMeasurement;
-                        return alphaFocusReachObj.item.Equals((object)bravoFocusReachObj.item, comp);
+                        Measurement.FocusReach alphaFocusReachObj = (Measurement.FocusReach)this;
+                        Measurement.FocusReach bravoFocusReachObj = (Measurement.FocusReach)objAsMeasurement;
+                        return alphaFocusReachObj.item.Equals(bravoFocusReachObj.item, comp);
                     case 3:
-                        Measurement.AxialLength alphaAxialLengthObj = (Measurement.AxialLength)(object)this;
-                        Measurement.AxialLength bravoAxialLengthObj = (Measurement.AxialLength)(object)objAsMeasurement;
-                        return alphaAxialLengthObj.item.Equals((object)bravoAxialLengthObj.item, comp);
+                        Measurement.AxialLength alphaAxialLengthObj = (Measurement.AxialLength)this;
+                        Measurement.AxialLength bravoAxialLengthObj = (Measurement.AxialLength)objAsMeasurement;
+                        return alphaAxialLengthObj.item.Equals(bravoAxialLengthObj.item, comp);
                 }
                 // Reached only if the tag falls outside 0 to 3.
                 return false;
@@ -350,25 +350,25 @@ namespace VisionLog
                     switch (this.Tag)
                     {
                         case 0:
-                            Measurement.AcuityTest alphaAcutiyTest = (Measurement.AcuityTest)(object)this;
-                            Measurement.AcuityTest bravoAcutiyTest = (Measurement.AcuityTest)(object)obj;
+                            Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest)this;
+                            Measurement.AcuityTest bravoAcuityTest = (Measurement.AcuityTest)obj;
 
-                            return (alphaAcutiyTest.item.Equals(bravoAcutiyTest.item));
+                            return (alphaAcuityTest.item.Equals(bravoAcuityTest.item));
 
                         case 1:
-                            Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction)(object)this;
-                            Measurement.Autorefraction bravoAutorefraction = (Measurement.Autorefraction)(object)obj;
+                            Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction)this;
+                            Measurement.Autorefraction bravoAutorefraction = (Measurement.Autorefraction)obj;
 
                             return (alphaAutorefraction.item.Equals(bravoAutorefraction.item));
 
                         case 2:
-                            Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach)(object)this;
-                            Measurement.FocusReach bravoFocusReach = (Measurement.FocusReach)(object)obj;
+                            Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach)this;
+                            Measurement.FocusReach bravoFocusReach = (Measurement.FocusReach)obj;
 
                             return (alphaFocusReach.item.Equals(bravoFocusReach.item));
                         case 3:
-                            Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength)(object)this;
-                            Measurement.AxialLength bravoAxialLength = (Measurement.AxialLength)(object)obj;
+                            Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength)this;
+                            Measurement.AxialLength bravoAxialLength = (Measurement.AxialLength)obj;
 
                             return (alphaAxialLength.item.Equals(bravoAxialLength.item));
 
