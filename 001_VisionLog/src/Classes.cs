@@ -149,9 +149,9 @@ namespace VisionLog {
             }
             return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<DateTimeOffset>(comp, this.timestamp, other.timestamp)
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<String>>(comp, this.location, other.location)
-                && this.measurements.Equals((object)other.measurements, comp)
-                && this.customEntries.Equals((object)other.customEntries, comp)
-                && this.comments.Equals((object)other.comments, comp);
+                && this.measurements.Equals(other.measurements, comp)
+                && this.customEntries.Equals(other.customEntries, comp)
+                && this.comments.Equals(other.comments, comp);
         }
 
         /// <summary>
@@ -319,14 +319,14 @@ namespace VisionLog {
                 return 1;
             }
             IComparer comp = LanguagePrimitives.GenericComparer;
-            int num = this.measurement.CompareTo((object)obj.measurement, comp);
+            int num = this.measurement.CompareTo(obj.measurement, comp);
             if (num < 0) {
                 return num;
             } else if (num > 0) {
                 return num;
             }
             comp = LanguagePrimitives.GenericComparer;
-            return this.originalEntry.CompareTo((object)obj.originalEntry, comp);
+            return this.originalEntry.CompareTo(obj.originalEntry, comp);
         }
 
         public int CompareTo(object obj) {
@@ -345,13 +345,13 @@ namespace VisionLog {
             if (object.ReferenceEquals(other, null)) {
                 return 1;
             }
-            int num = this.measurement.CompareTo((object)other.measurement, comp);
+            int num = this.measurement.CompareTo(other.measurement, comp);
             if (num < 0) {
                 return num;
             } else if (num > 0) {
                 return num;
             }
-            return this.originalEntry.CompareTo((object)other.originalEntry, comp);
+            return this.originalEntry.CompareTo(other.originalEntry, comp);
         }
 
         /// <summary>
@@ -380,8 +380,8 @@ namespace VisionLog {
             }
             // Stops at the first mismatch; the source entry is compared only when the measurements
             // are equal.
-            return this.measurement.Equals((object)other.measurement, comp) &&
-                this.originalEntry.Equals((object)other.originalEntry, comp);
+            return this.measurement.Equals(other.measurement, comp) &&
+                this.originalEntry.Equals(other.originalEntry, comp);
         }
 /// <summary>
 /// Returns the source entry's timestamp, read again from OriginalEntry on each call rather than

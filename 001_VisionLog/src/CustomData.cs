@@ -108,7 +108,7 @@ namespace VisionLog
             CustomData customData = (CustomData)obj;
             if (this != null)
             {
-                if ((CustomData)obj != null)
+                if (customData != null)
                 {
                     int num = string.CompareOrdinal(this.keyText, customData.keyText);
                     if (num < 0)
@@ -125,7 +125,7 @@ namespace VisionLog
             }
             else
             {
-                if ((CustomData)obj != null)
+                if (customData != null)
                 {
                     return -1;
                 }

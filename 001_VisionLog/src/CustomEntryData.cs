@@ -130,7 +130,7 @@ namespace VisionLog
             CustomEntryData customEntryData = (CustomEntryData)obj;
             if (this != null)
             {
-                if ((CustomEntryData)obj != null)
+                if (customEntryData != null)
                 {
                     int num = string.CompareOrdinal(this.keyText, customEntryData.keyText);
                     if (num < 0)
@@ -156,7 +156,7 @@ namespace VisionLog
             }
             else
             {
-                if ((CustomEntryData)obj != null)
+                if (customEntryData != null)
                 {
                     return -1;
                 }

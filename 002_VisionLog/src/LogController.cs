@@ -59,7 +59,7 @@ namespace VisionLog
                     {
                         return num;
                     }
-                    return ((global::System.Collections.IStructuralComparable)this.content).CompareTo((object)obj.content, (global::System.Collections.IComparer)global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
+                    return ((global::System.Collections.IStructuralComparable)this.content).CompareTo(obj.content, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
                 }
                 else
                 {
@@ -89,7 +89,7 @@ namespace VisionLog
             global::VisionLog.KnownLogFolderFile obj2 = (global::VisionLog.KnownLogFolderFile)obj;
             if (this != null)
             {
-                if ((global::VisionLog.KnownLogFolderFile)obj != null)
+                if (obj2 != null)
                 {
                     int num;
                     num = string.CompareOrdinal(this.filename, obj2.filename);
@@ -101,7 +101,7 @@ namespace VisionLog
                     {
                         return num;
                     }
-                    return ((global::System.Collections.IStructuralComparable)this.content).CompareTo((object)obj2.content, comp);
+                    return ((global::System.Collections.IStructuralComparable)this.content).CompareTo(obj2.content, comp);
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace VisionLog
             }
             else
             {
-                if ((global::VisionLog.KnownLogFolderFile)obj != null)
+                if (obj2 != null)
                 {
                     return -1;
                 }
@@ -153,7 +153,7 @@ namespace VisionLog
 
         public override int GetHashCode()
         {
-            return this.GetHashCode((global::System.Collections.IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         }
 
         public bool Equals(object obj, global::System.Collections.IEqualityComparer comp)
@@ -296,12 +296,12 @@ namespace VisionLog
             add
             {
                 if (global::System.Threading.Volatile.Read(ref this.initState) < 1) { global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit(); } else { }
-                ((global::Microsoft.FSharp.Control.IDelegateEvent<global::System.ComponentModel.PropertyChangedEventHandler>)this.notifierEvent.Publish).AddHandler(value);
+                this.notifierEvent.Publish.AddHandler(value);
             }
             remove
             {
                 if (global::System.Threading.Volatile.Read(ref this.initState) < 1) { global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit(); } else { }
-                ((global::Microsoft.FSharp.Control.IDelegateEvent<global::System.ComponentModel.PropertyChangedEventHandler>)this.notifierEvent.Publish).RemoveHandler(value);
+                this.notifierEvent.Publish.RemoveHandler(value);
             }
         }
 
@@ -441,7 +441,7 @@ namespace VisionLog
         internal static global::Microsoft.FSharp.Core.FSharpOption<int> tryParseInt(string s)
         {
             int num;
-            bool flag = global::System.Int32.TryParse(s, global::System.Globalization.NumberStyles.Any, (global::System.IFormatProvider)global::System.Globalization.CultureInfo.InvariantCulture, out num);
+            bool flag = global::System.Int32.TryParse(s, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out num);
             if (flag)
             {
                 return global::Microsoft.FSharp.Core.FSharpOption<int>.Some(num);
@@ -530,7 +530,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpOption<decimal> Invoke(decimal raw)
             {
                 decimal num;
-                num = raw * new decimal(1, 0, 0, false, (byte)0);
+                num = raw * 1M;
                 if (!(num < VisionLog.LogModule.minValidDiopters))
                 {
                     if (num <= VisionLog.LogModule.maxValidDiopters)
@@ -608,7 +608,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpOption<decimal> Invoke(decimal raw)
             {
                 decimal num;
-                num = raw * new decimal(1, 0, 0, false, (byte)2);
+                num = raw * 0.01M;
                 if (num > VisionLog.LogModule.minValidFocusReach)
                 {
                     return global::Microsoft.FSharp.Core.FSharpOption<decimal>.Some(num);

@@ -23,7 +23,7 @@ namespace VisionLog.Comparison {
       IComparer comparer = LanguagePrimitives.GenericComparer;
       FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> leftMeasurements = @this.Measurements;
       FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> rightMeasurements = obj.Measurements;
-      measurementsResult = leftMeasurements.CompareTo((object)rightMeasurements, comparer);
+      measurementsResult = leftMeasurements.CompareTo(rightMeasurements, comparer);
       if(measurementsResult < 0) {
         return measurementsResult;
       }
@@ -36,7 +36,7 @@ namespace VisionLog.Comparison {
       int customResult;
       FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomData;
       FSharpList<VisionLog.CustomEntryData> rightCustom = obj.CustomData;
-      customResult = leftCustom.CompareTo((object)rightCustom, comparer);
+      customResult = leftCustom.CompareTo(rightCustom, comparer);
       if(customResult < 0) {
         return customResult;
       }
@@ -48,7 +48,7 @@ namespace VisionLog.Comparison {
       comparer = LanguagePrimitives.GenericComparer;
       FSharpList<string> leftTags = @this.Comments;
       FSharpList<string> rightTags = obj.Comments;
-      return leftTags.CompareTo((object)rightTags, comparer);
+      return leftTags.CompareTo(rightTags, comparer);
     }
     
     internal static int CompareEntriesWithComparer(System.Collections.IComparer comp, VisionLog.Entry @this, VisionLog.Entry objTemp, int n, Microsoft.FSharp.Core.Unit unitVar) {
@@ -68,7 +68,7 @@ namespace VisionLog.Comparison {
       int measurementsResult;
       FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> leftMeasurements = @this.Measurements;
       FSharpList<Tuple<VisionLog.EyeSide, VisionLog.Measurement, FSharpList<VisionLog.CustomData>>> rightMeasurements = objTemp.Measurements;
-      measurementsResult = leftMeasurements.CompareTo((object)rightMeasurements, comp);
+      measurementsResult = leftMeasurements.CompareTo(rightMeasurements, comp);
       if(measurementsResult < 0) {
         return measurementsResult;
       }
@@ -80,7 +80,7 @@ namespace VisionLog.Comparison {
       int customResult;
       FSharpList<VisionLog.CustomEntryData> leftCustom = @this.CustomData;
       FSharpList<VisionLog.CustomEntryData> rightCustom = objTemp.CustomData;
-      customResult = leftCustom.CompareTo((object)rightCustom, comp);
+      customResult = leftCustom.CompareTo(rightCustom, comp);
       if(customResult < 0) {
         return customResult;
       }
@@ -91,7 +91,7 @@ namespace VisionLog.Comparison {
       
       FSharpList<string> leftTags = @this.Comments;
       FSharpList<string> rightTags = objTemp.Comments;
-      return leftTags.CompareTo((object)rightTags, comp);
+      return leftTags.CompareTo(rightTags, comp);
     }
   }
 }
