@@ -85,14 +85,15 @@ namespace VisionLog
 
         /// <summary>
         /// EyeReport's ordering after the acuity points: the other fields in their declared order,
-        /// the first nonzero result winning. cz uses the generic comparer, da the given one.
+        /// the first nonzero result winning. compareEyeReports uses the generic comparer,
+        /// compareEyeReportsWithComparer the given one.
         /// </summary>
-        internal static int cz(EyeReport @this, EyeReport obj, Unit unitVar)
+        internal static int compareEyeReports(EyeReport @this, EyeReport obj, Unit unitVar)
         {
-            return da(LanguagePrimitives.GenericComparer, @this, obj, unitVar);
+            return compareEyeReportsWithComparer(LanguagePrimitives.GenericComparer, @this, obj, unitVar);
         }
 
-        internal static int da(IComparer comp, EyeReport @this, EyeReport that, Unit unitVar)
+        internal static int compareEyeReportsWithComparer(IComparer comp, EyeReport @this, EyeReport that, Unit unitVar)
         {
             int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(comp, @this.autorefractionPoints, that.autorefractionPoints);
             if (num != 0) return num;
@@ -262,7 +263,7 @@ namespace VisionLog
                     if (obj != null)
                     {
                         int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(LanguagePrimitives.GenericComparer, acuityPoints, obj.acuityPoints);
-                        return num != 0 ? num : cz(this, obj, null);
+                        return num != 0 ? num : compareEyeReports(this, obj, null);
                     }
                     return 1;
                 }
@@ -289,7 +290,7 @@ namespace VisionLog
                     if (that != null)
                     {
                         int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DataPoint[]>(comp, acuityPoints, that.acuityPoints);
-                        return num != 0 ? num : da(comp, this, that, null);
+                        return num != 0 ? num : compareEyeReportsWithComparer(comp, this, that, null);
                     }
                     return 1;
                 }

@@ -19,7 +19,7 @@ namespace VisionLog
         internal string rawResult;
         internal OutputState<AcuityResult> resultOut;
         internal OutputCell<AcuityTest> @out;
-        internal int cb;
+        internal int initState;
         public AcuityTestBuilder()
         {
             builder = new FSharpRef<AcuityTestBuilder>(null);
@@ -32,7 +32,7 @@ namespace VisionLog
             resultOut = OutputState<AcuityResult>.Inactive;
             @out = new OutputCell<AcuityTest>(OutputState<AcuityTest>.Inactive);
             builder.contents = this;
-            cb = 1;
+            initState = 1;
             foreach (var onChange in new[] { sph.OnChange, cyl.OnChange, axis.OnChange })
                 onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
         }
@@ -40,13 +40,13 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return isExpertTest;
             }
             set
             {
                 var builder = this;
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 isExpertTest = value;
                 builder.Notify("IsExpertTest");
                 builder.reevaluate();
@@ -56,13 +56,13 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return resultType;
             }
             set
             {
                 var builder = this;
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 resultType = value;
                 builder.Notify("ResultType");
                 builder.reevaluate();
@@ -72,13 +72,13 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return rawResult;
             }
             set
             {
                 var builder = this;
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 rawResult = value;
                 builder.Notify("RawResult");
                 builder.reevaluate();
@@ -88,7 +88,7 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return resultOut;
             }
         }
@@ -96,7 +96,7 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return @out;
             }
         }
@@ -104,7 +104,7 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return sph;
             }
         }
@@ -112,7 +112,7 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return cyl;
             }
         }
@@ -120,7 +120,7 @@ namespace VisionLog
         {
             get
             {
-                if (cb < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return axis;
             }
         }

@@ -16,7 +16,7 @@ namespace VisionLog
         internal ParsingBuilder<decimal> axis;
         internal bool to6m;
         internal OutputCell<Autorefraction> @out;
-        internal int cc;
+        internal int initState;
         public AutorefractionBuilder()
         {
             device = new ParsingBuilder<string>(BuilderHelpers.acceptText, "Autorefraction device:", true, "");
@@ -26,7 +26,7 @@ namespace VisionLog
             axis = new ParsingBuilder<decimal>(BuilderHelpers.tryParseAxis, "Autorefraction axis:", true, "");
             to6m = false;
             @out = new OutputCell<Autorefraction>(OutputState<Autorefraction>.Inactive);
-            cc = 1;
+            initState = 1;
             foreach (var onChange in new[] { device.OnChange, mode.OnChange, sph.OnChange, cyl.OnChange, axis.OnChange })
                 onChange.AddHandler(new FSharpHandler<Unit>((sender, args) => reevaluate()));
         }
@@ -34,13 +34,13 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return to6m;
             }
             set
             {
                 var builder = this;
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 to6m = value;
                 builder.Notify("To6m");
                 builder.reevaluate();
@@ -50,7 +50,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return device;
             }
         }
@@ -58,7 +58,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return mode;
             }
         }
@@ -66,7 +66,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return sph;
             }
         }
@@ -74,7 +74,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return cyl;
             }
         }
@@ -82,7 +82,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return axis;
             }
         }
@@ -90,7 +90,7 @@ namespace VisionLog
         {
             get
             {
-                if (cc < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
+                if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 return @out;
             }
         }
