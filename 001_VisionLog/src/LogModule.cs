@@ -102,7 +102,7 @@ namespace VisionLog {
       decimal d;
 
       switch (resultType.Tag) {
-        case 1:
+        case AcuityResultType.Tags.Decimal:
           s = rawResultOption.Value;
           if (s.Contains(",")) {
             return null;
@@ -114,7 +114,7 @@ namespace VisionLog {
               CultureInfo.InvariantCulture, out d
             ) ? FSharpOption<decimal>.Some(d) : null
           );
-        case 2:
+        case AcuityResultType.Tags.LogMAR:
           s = rawResultOption.Value;
           if (s.Contains(",")) {
             return null;
@@ -126,13 +126,13 @@ namespace VisionLog {
               CultureInfo.InvariantCulture, out d
             ) ? FSharpOption<decimal>.Some(d) : null
           );
-        case 3:
+        case AcuityResultType.Tags.MetricSnellen6:
           s = rawResultOption.Value;
           return OptionModule.Map<decimal, AcuityResult>(
             new MetricSnellen6Factory(),
             tryReadSnellenDenominator(6m, s)
           );
-        case 4:
+        case AcuityResultType.Tags.ImperialSnellen20:
           s = rawResultOption.Value;
           return OptionModule.Map<decimal, AcuityResult>(
             new ImperialSnellen20Factory(),

@@ -138,21 +138,21 @@ namespace VisionLog
                 // The tags are equal here, so both objects are the same case and the casts in each
                 // branch match.
                 switch (this.Tag) {
-                case 0:
+                case Tags.AcuityTest:
                     var alphaAcuityTest = (AcuityTest)this;
                     var bravoAcuityTest = (Measurement.AcuityTest)obj;
                     // Payloads are compared structurally with FSharp.Core's generic comparer,
                     // whereas the IComparer overload uses the comparer the caller supplies.
                     return (alphaAcuityTest.item.CompareTo(bravoAcuityTest.item, LanguagePrimitives.GenericComparer));
-                case 1:
+                case Tags.Autorefraction:
                     var alphaAutorefraction = (Measurement.Autorefraction)this;
                     var bravoAutorefraction = (Measurement.Autorefraction)obj;
                     return (alphaAutorefraction.item.CompareTo(bravoAutorefraction.item, LanguagePrimitives.GenericComparer));
-                case 2:                    
+                case Tags.FocusReach:                    
                             var alphaFocusReach = (Measurement.FocusReach)this;
                             var bravoFocusReach = (Measurement.FocusReach)obj;
                             return (alphaFocusReach.item.CompareTo(bravoFocusReach.item, LanguagePrimitives.GenericComparer));
-                case 3:                   
+                case Tags.AxialLength:                   
                             var alphaAxialLength = (Measurement.AxialLength)this;
                             var bravoAxialLength = (Measurement.AxialLength)obj;
                             return (alphaAxialLength.item.CompareTo(bravoAxialLength.item, LanguagePrimitives.GenericComparer));
@@ -198,19 +198,19 @@ namespace VisionLog
           {
             switch (this.Tag)
             {
-              case 0:
+              case Tags.AcuityTest:
                 Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest) this;
                 Measurement.AcuityTest bravoAcuityTest = (Measurement.AcuityTest) other;
                 return alphaAcuityTest.item.CompareTo(bravoAcuityTest.item, comp);
-              case 1:
+              case Tags.Autorefraction:
                 Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction) this;
                 Measurement.Autorefraction bravoAutorefraction = (Measurement.Autorefraction) other;
                 return alphaAutorefraction.item.CompareTo(bravoAutorefraction.item, comp);
-              case 2:
+              case Tags.FocusReach:
                 Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach) this;
                 Measurement.FocusReach bravoFocusReach = (Measurement.FocusReach) other;
                 return alphaFocusReach.item.CompareTo(bravoFocusReach.item, comp);
-              case 3:
+              case Tags.AxialLength:
                 Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength) this;
                 Measurement.AxialLength bravoAxialLength = (Measurement.AxialLength) other;
                 return alphaAxialLength.item.CompareTo(bravoAxialLength.item, comp);
@@ -239,7 +239,7 @@ namespace VisionLog
             int tmp = 0;
             switch (Tag)
             {
-                case 0:
+                case Tags.AcuityTest:
                     Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest)this;
                     tmp = 0;
                     // With tag 0 both shift terms are 0, so the result is just the constant plus
@@ -247,17 +247,17 @@ namespace VisionLog
                     tmp = RecordHash.GoldenRatio + (alphaAcuityTest.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
 
-                case 1:
+                case Tags.Autorefraction:
                     Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction)this;
                     tmp = 1;
                     tmp = RecordHash.GoldenRatio + (alphaAutorefraction.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
-                case 2:
+                case Tags.FocusReach:
                     Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach)this;
                     tmp = 2;
                     tmp = RecordHash.GoldenRatio + (alphaFocusReach.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
                     break;
-                case 3:
+                case Tags.AxialLength:
                     Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength)this;
                     tmp = 3;
                     tmp = RecordHash.GoldenRatio + (alphaAxialLength.item.GetHashCode(comp) + ((tmp << 6) + (tmp >> 2)));
@@ -303,7 +303,7 @@ namespace VisionLog
             {
                 switch (Tag)
                 {
-                    case 0:
+                    case Tags.AcuityTest:
                         Measurement.AcuityTest alphaAcuityTestObj = (Measurement.AcuityTest)this;
                         Measurement.AcuityTest bravoAcuityTestObj = (Measurement.AcuityTest)objAsMeasurement;
                         // The payload comparison receives comp, so nested values are compared with
@@ -311,16 +311,16 @@ namespace VisionLog
                         return alphaAcuityTestObj.item.Equals(bravoAcuityTestObj.item, comp);
 
 
-                    case 1:
+                    case Tags.Autorefraction:
                         Measurement.Autorefraction alphaAutorefractionObj = (Measurement.Autorefraction)this;
                         Measurement.Autorefraction bravoAutorefractionObj = (Measurement.Autorefraction)objAsMeasurement;
                         return alphaAutorefractionObj.item.Equals(bravoAutorefractionObj.item, comp);
 
-                    case 2:
+                    case Tags.FocusReach:
                         Measurement.FocusReach alphaFocusReachObj = (Measurement.FocusReach)this;
                         Measurement.FocusReach bravoFocusReachObj = (Measurement.FocusReach)objAsMeasurement;
                         return alphaFocusReachObj.item.Equals(bravoFocusReachObj.item, comp);
-                    case 3:
+                    case Tags.AxialLength:
                         Measurement.AxialLength alphaAxialLengthObj = (Measurement.AxialLength)this;
                         Measurement.AxialLength bravoAxialLengthObj = (Measurement.AxialLength)objAsMeasurement;
                         return alphaAxialLengthObj.item.Equals(bravoAxialLengthObj.item, comp);
@@ -349,24 +349,24 @@ namespace VisionLog
                 {
                     switch (this.Tag)
                     {
-                        case 0:
+                        case Tags.AcuityTest:
                             Measurement.AcuityTest alphaAcuityTest = (Measurement.AcuityTest)this;
                             Measurement.AcuityTest bravoAcuityTest = (Measurement.AcuityTest)obj;
 
                             return (alphaAcuityTest.item.Equals(bravoAcuityTest.item));
 
-                        case 1:
+                        case Tags.Autorefraction:
                             Measurement.Autorefraction alphaAutorefraction = (Measurement.Autorefraction)this;
                             Measurement.Autorefraction bravoAutorefraction = (Measurement.Autorefraction)obj;
 
                             return (alphaAutorefraction.item.Equals(bravoAutorefraction.item));
 
-                        case 2:
+                        case Tags.FocusReach:
                             Measurement.FocusReach alphaFocusReach = (Measurement.FocusReach)this;
                             Measurement.FocusReach bravoFocusReach = (Measurement.FocusReach)obj;
 
                             return (alphaFocusReach.item.Equals(bravoFocusReach.item));
-                        case 3:
+                        case Tags.AxialLength:
                             Measurement.AxialLength alphaAxialLength = (Measurement.AxialLength)this;
                             Measurement.AxialLength bravoAxialLength = (Measurement.AxialLength)obj;
 

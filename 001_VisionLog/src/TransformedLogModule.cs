@@ -105,15 +105,15 @@ namespace VisionLog {
 
                   if (item.Item1.Equals(eyeSide, LanguagePrimitives.GenericEqualityComparer)) {
                     switch (measurement.Tag) {
-                      case 1:
+                      case Measurement.Tags.Autorefraction:
                         lastAR.contents = FSharpOption<Autorefraction>.Some(
                           ((Measurement.Autorefraction)measurement).Item);
                         break;
-                      case 2:
+                      case Measurement.Tags.FocusReach:
                         lastFR.contents = FSharpOption<FocusReachTest>.Some(
                           ((Measurement.FocusReach)measurement).Item);
                         break;
-                      case 3:
+                      case Measurement.Tags.AxialLength:
                         lastAL.contents = FSharpOption<AxialLengthSet>.Some(
                           ((Measurement.AxialLength)measurement).Item);
                         break;

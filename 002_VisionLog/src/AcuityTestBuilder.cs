@@ -128,7 +128,7 @@ namespace VisionLog
         {
             var flag = string.Equals(rawResult.Trim(), "");
             FSharpOption<AcuityResult> fSharpOption;
-            if (resultType.Tag == 0)
+            if (resultType.Tag == AcuityResultType.Tags.Undefined)
             {
                 var acuityTestBuilder = this;
                 acuityTestBuilder.resultOut = flag ? OutputState<AcuityResult>.Inactive : OutputState<AcuityResult>.NewInvalid("It is invalid to have an acuity test result without selecting a result type.");
