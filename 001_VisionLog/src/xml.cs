@@ -63,15 +63,15 @@ public static partial class Xml
       Measurement.NewAutorefraction(autorefraction),
       importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
   }
-  internal static AcuityResultType importAcuityResultType(FSharpOption<string> _arg1)
+  internal static AcuityResultType importAcuityResultType(FSharpOption<string> rawType)
   {
-    if (_arg1 != null) {
-      string c = _arg1.Value;
-      if (string.Equals(c, "Decimal")){return AcuityResultType.Decimal;}
-      else {if (string.Equals(c, "LogMAR")){return AcuityResultType.LogMAR;}
-      else {if (string.Equals(c, "ImperialSnellen20")){return AcuityResultType.ImperialSnellen20;}
-      else {if (string.Equals(c, "MetricSnellen6")){return AcuityResultType.MetricSnellen6;}
-      else {string typetext = c;return errorf(new PrintfFormat<FSharpFunc<string, AcuityResultType>, Unit, string, AcuityResultType, string>("Unknown acuity result type %s")).Invoke(typetext);}}}}
+    if (rawType != null) {
+      string typeText = rawType.Value;
+      if (string.Equals(typeText, "Decimal")){return AcuityResultType.Decimal;}
+      else {if (string.Equals(typeText, "LogMAR")){return AcuityResultType.LogMAR;}
+      else {if (string.Equals(typeText, "ImperialSnellen20")){return AcuityResultType.ImperialSnellen20;}
+      else {if (string.Equals(typeText, "MetricSnellen6")){return AcuityResultType.MetricSnellen6;}
+      else {return errorf(new PrintfFormat<FSharpFunc<string, AcuityResultType>, Unit, string, AcuityResultType, string>("Unknown acuity result type %s")).Invoke(typeText);}}}}
     }
     else {return AcuityResultType.Undefined;}
   }
@@ -118,15 +118,15 @@ public static partial class Xml
     FSharpOption<string> target = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "target"));
     FSharpOption<string> matchValue = XmlRuntime.TryGetAttribute(xml, "cm");
     decimal cm = TextRuntime.GetNonOptionalValue<decimal>("Attribute cm", TextRuntime.ConvertDecimal("", matchValue), matchValue);
-    decimal locdist = cm * 0.01M;
-    FSharpOption<decimal> matchValue_1 = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensSph"));
-    decimal sph = matchValue_1 == null ? 0M : matchValue_1.Value;
-    FSharpOption<decimal> matchValue_2 = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensCyl"));
-    decimal cyl = matchValue_2 == null ? 0M : matchValue_2.Value;
-    FocusReachTest focusreachtest = new FocusReachTest(target, locdist, sph, cyl);
-    FSharpOption<string> matchValue_3 = XmlRuntime.TryGetAttribute(xml, "eye");
+    decimal reach = cm * 0.01M;
+    FSharpOption<decimal> lensSphOption = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensSph"));
+    decimal sph = lensSphOption == null ? 0M : lensSphOption.Value;
+    FSharpOption<decimal> lensCylOption = TextRuntime.ConvertDecimal("", XmlRuntime.TryGetAttribute(xml, "lensCyl"));
+    decimal cyl = lensCylOption == null ? 0M : lensCylOption.Value;
+    FocusReachTest focusreachtest = new FocusReachTest(target, reach, sph, cyl);
+    FSharpOption<string> eye = XmlRuntime.TryGetAttribute(xml, "eye");
     return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
-      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(matchValue_3), matchValue_3)),
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(eye), eye)),
       Measurement.NewFocusReach(focusreachtest),
       importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
   }
@@ -141,11 +141,10 @@ public static partial class Xml
     } else {
       result = s.Value;
     }
-    FSharpList<decimal> s_1 = result;
-    FSharpOption<string> matchValue_2 = XmlRuntime.TryGetAttribute(xml, "eye");
+    FSharpOption<string> eye = XmlRuntime.TryGetAttribute(xml, "eye");
     return new Tuple<EyeSide, Measurement, FSharpList<CustomData>>(
-      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(matchValue_2), matchValue_2)),
-      Measurement.NewAxialLength(new AxialLengthSet(TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "device")), s_1)),
+      importEyeSide(TextRuntime.GetNonOptionalValue<string>("Attribute eye", TextRuntime.ConvertString(eye), eye)),
+      Measurement.NewAxialLength(new AxialLengthSet(TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "device")), result)),
       importCustomDataList(XmlRuntime.ConvertArray(xml, "CustomData", new Func<XmlElement, XmlElement>(t => t))));
   }
   private static IEnumerable<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> importMeasurements(XmlElement xml)
@@ -165,32 +164,32 @@ public static partial class Xml
   }
   internal static Entry importEntry(XmlElement xml)
   {
-    FSharpOption<DateTimeOffset> matchValue = TextRuntime.ConvertDateTimeOffset("", XmlRuntime.TryGetAttribute(xml, "dateTimeOffset"));
-    FSharpOption<string> matchValue_1 = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "dateTimeLocal"));
-    DateTimeOffset ec;
-    if (matchValue != null &&
-      matchValue_1 != null &&
-      DateTime.Parse(matchValue_1.Value, System.Globalization.CultureInfo.InvariantCulture) == matchValue.Value.DateTime) {
-      ec = matchValue.Value;
+    FSharpOption<DateTimeOffset> dateTimeOffset = TextRuntime.ConvertDateTimeOffset("", XmlRuntime.TryGetAttribute(xml, "dateTimeOffset"));
+    FSharpOption<string> dateTimeLocal = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "dateTimeLocal"));
+    DateTimeOffset timestamp;
+    if (dateTimeOffset != null &&
+      dateTimeLocal != null &&
+      DateTime.Parse(dateTimeLocal.Value, System.Globalization.CultureInfo.InvariantCulture) == dateTimeOffset.Value.DateTime) {
+      timestamp = dateTimeOffset.Value;
     }
-    else if (matchValue == null && matchValue_1 != null) {
-      DateTime dt = DateTime.Parse(matchValue_1.Value, System.Globalization.CultureInfo.InvariantCulture);
-      ec = new DateTimeOffset(dt, TimeZone.CurrentTimeZone.GetUtcOffset(dt));
+    else if (dateTimeOffset == null && dateTimeLocal != null) {
+      DateTime dt = DateTime.Parse(dateTimeLocal.Value, System.Globalization.CultureInfo.InvariantCulture);
+      timestamp = new DateTimeOffset(dt, TimeZone.CurrentTimeZone.GetUtcOffset(dt));
     }
-    else if (matchValue != null && matchValue_1 == null) {
-      ec = matchValue.Value;
+    else if (dateTimeOffset != null && dateTimeLocal == null) {
+      timestamp = dateTimeOffset.Value;
     }
-    else if (matchValue != null) {
-      ec = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with conflicting dateTimeLocal and dateTimeOffset."));
+    else if (dateTimeOffset != null) {
+      timestamp = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with conflicting dateTimeLocal and dateTimeOffset."));
     }
     else {
-      ec = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with neither of the dateTime attributes set."));
+      timestamp = errorf(new PrintfFormat<DateTimeOffset, Unit, string, DateTimeOffset, Unit>("Encountered entry with neither of the dateTime attributes set."));
     }
     FSharpOption<string> location = TextRuntime.ConvertString(XmlRuntime.TryGetAttribute(xml, "location"));
     FSharpList<Tuple<EyeSide, Measurement, FSharpList<CustomData>>> measurements = SeqModule.ToList(importMeasurements(xml));
     XmlElement[] customEntryElements = XmlRuntime.ConvertArray(xml, "CustomEntryData", new Func<XmlElement, XmlElement>(t => t));
     CustomEntryData[] customEntryData = Array.ConvertAll(customEntryElements ?? throw new ArgumentNullException("array"), importCustomEntryData);
-    return new Entry(ec, location, measurements, ArrayModule.ToList(customEntryData),
+    return new Entry(timestamp, location, measurements, ArrayModule.ToList(customEntryData),
       ArrayModule.ToList(XmlRuntime.ConvertArray(xml, "Comment", new Func<XmlElement, string>(t => {
         FSharpOption<string> value = XmlRuntime.TryGetValue(t);
         return TextRuntime.GetNonOptionalValue<string>("Value", TextRuntime.ConvertString(value), value);
@@ -277,18 +276,18 @@ public static partial class Xml
     exportLogToXDoc(log.Value).Save(path);
     return true;
   }
-  internal static FSharpOption<string> exportAcuityResultType(AcuityResultType _arg1)
+  internal static FSharpOption<string> exportAcuityResultType(AcuityResultType resultType)
   {
-    if (_arg1.IsDecimal) {
+    if (resultType.IsDecimal) {
       return FSharpOption<string>.Some("Decimal");
     }
-    else if (_arg1.IsLogMAR) {
+    else if (resultType.IsLogMAR) {
       return FSharpOption<string>.Some("LogMAR");
     }
-    else if (_arg1.IsImperialSnellen20) {
+    else if (resultType.IsImperialSnellen20) {
       return FSharpOption<string>.Some("ImperialSnellen20");
     }
-    else if (_arg1.IsMetricSnellen6) {
+    else if (resultType.IsMetricSnellen6) {
       return FSharpOption<string>.Some("MetricSnellen6");
     }
     else {
@@ -297,29 +296,29 @@ public static partial class Xml
   }
   internal static Tuple<FSharpOption<string>, FSharpOption<string>> exportAcuityResult(AcuityResult result)
   {
-    FSharpOption<string> item;
-    AcuityResultType item1;
+    FSharpOption<string> resultText;
+    AcuityResultType resultType;
     if (result.IsDecimal) {
-      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.Decimal)result).Item));
-      item1 = AcuityResultType.Decimal;
+      resultText = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.Decimal)result).Item));
+      resultType = AcuityResultType.Decimal;
     }
     else if (result.IsLogMAR) {
-      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.LogMAR)result).Item));
-      item1 = AcuityResultType.LogMAR;
+      resultText = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.LogMAR)result).Item));
+      resultType = AcuityResultType.LogMAR;
     }
     else if (result.IsImperialSnellen20) {
-      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.ImperialSnellen20)result).Item));
-      item1 = AcuityResultType.ImperialSnellen20;
+      resultText = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.ImperialSnellen20)result).Item));
+      resultType = AcuityResultType.ImperialSnellen20;
     }
     else if (result.IsMetricSnellen6) {
-      item = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.MetricSnellen6)result).Item));
-      item1 = AcuityResultType.MetricSnellen6;
+      resultText = FSharpOption<string>.Some(PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(((AcuityResult.MetricSnellen6)result).Item));
+      resultType = AcuityResultType.MetricSnellen6;
     }
     else {
-      item = null;
-      item1 = ((AcuityResult.NoResult)result).Item;
+      resultText = null;
+      resultType = ((AcuityResult.NoResult)result).Item;
     }
-    return new Tuple<FSharpOption<string>, FSharpOption<string>>(exportAcuityResultType(item1), item);
+    return new Tuple<FSharpOption<string>, FSharpOption<string>>(exportAcuityResultType(resultType), resultText);
   }
   [CompilationMapping(SourceConstructFlags.Value)]
   internal static FSharpFunc<FSharpList<CustomData>, XmlElement[]> exportCustomDataList => global::VisionLog.Comparison.XmlFormatters.Xml.ListToXmlConverter;
@@ -327,128 +326,122 @@ public static partial class Xml
   internal static FSharpFunc<CustomData[], XmlElement[]> CustomDataArrayExport => global::VisionLog.Comparison.XmlFormatters.Xml.ArrayToXmlConverter;
   internal static XmlElement ExportCustomData(CustomData d)
   {
-    string s = d.Key;
-    FSharpOption<string> v1 = d.Value;
-    XmlElement r = XmlRuntime.CreateRecord("CustomData",
-      new[] { new Tuple<string, object>("key", s), new Tuple<string, object>("value", v1) },
+    string key = d.Key;
+    FSharpOption<string> value = d.Value;
+    XmlElement element = XmlRuntime.CreateRecord("CustomData",
+      new[] { new Tuple<string, object>("key", key), new Tuple<string, object>("value", value) },
       new Tuple<string, object>[0], "");
-    return r;
+    return element;
   }
   internal static XElement exportEntryToXElement(Entry entry)
   {
-    FSharpOption<string> empty = null;
-    FSharpOption<DateTimeOffset> posstr = FSharpOption<DateTimeOffset>.Some(entry.DateTimeOffset);
-    FSharpOption<string> matchValue = entry.Location;
-    XmlElement[] emptyArray1 = new XmlElement[0];
-    XmlElement[] emptyArray2 = new XmlElement[0];
-    XmlElement[] emptyArray3 = new XmlElement[0];
-    XmlElement[] emptyArray4 = new XmlElement[0];
-    XmlElement[] emptyArray5 = new XmlElement[0];
-    string[] emptyArray6 = new string[0];
+    FSharpOption<string> dateTimeLocal = null;
+    FSharpOption<DateTimeOffset> dateTimeOffset = FSharpOption<DateTimeOffset>.Some(entry.DateTimeOffset);
+    FSharpOption<string> location = entry.Location;
     XmlElement r = XmlRuntime.CreateRecord("Entry",
       new[] {
-        new Tuple<string, object>("dateTimeLocal", empty),
-        new Tuple<string, object>("dateTimeOffset", posstr),
-        new Tuple<string, object>("location", matchValue) },
+        new Tuple<string, object>("dateTimeLocal", dateTimeLocal),
+        new Tuple<string, object>("dateTimeOffset", dateTimeOffset),
+        new Tuple<string, object>("location", location) },
       new[] {
-        new Tuple<string, object>("AcuityTest", emptyArray1),
-        new Tuple<string, object>("AutoScan", emptyArray2),
-        new Tuple<string, object>("FocusReach", emptyArray3),
-        new Tuple<string, object>("AxialLength", emptyArray4),
-        new Tuple<string, object>("CustomEntryData", emptyArray5),
-        new Tuple<string, object>("Comment", emptyArray6) },
+        new Tuple<string, object>("AcuityTest", new XmlElement[0]),
+        new Tuple<string, object>("AutoScan", new XmlElement[0]),
+        new Tuple<string, object>("FocusReach", new XmlElement[0]),
+        new Tuple<string, object>("AxialLength", new XmlElement[0]),
+        new Tuple<string, object>("CustomEntryData", new XmlElement[0]),
+        new Tuple<string, object>("Comment", new string[0]) },
       "");
     XElement xel = r.XElement;
     foreach (string s in entry.Comments) {
       xel.Add(new XElement(XName.Get("Comment"), s));
     }
-    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> s in entry.Measurements) {
-      EyeSide eyesideOPT = s.Item1;
-      Measurement measureOPT = s.Item2;
-      XmlElement[] data_1 = exportCustomDataList.Invoke(s.Item3);
-      string eyeeye = eyesideOPT.IsRight ? "R" : "L";
-      XmlElement v_20;
-      if (measureOPT.IsAutorefraction) {
-        Autorefraction v_21 = ((Measurement.Autorefraction)measureOPT).Item;
-        Refraction v_22 = v_21.Refraction;
-        FSharpOption<bool> booleanManipulate_1 = v_21.To6m ? FSharpOption<bool>.Some(true) : null;
-        v_20 = XmlRuntime.CreateRecord("AutoScan",
+    foreach (Tuple<EyeSide, Measurement, FSharpList<CustomData>> eyeMeasurement in entry.Measurements) {
+      EyeSide eyeSide = eyeMeasurement.Item1;
+      Measurement measurement = eyeMeasurement.Item2;
+      XmlElement[] customData = exportCustomDataList.Invoke(eyeMeasurement.Item3);
+      string eye = eyeSide.IsRight ? "R" : "L";
+      XmlElement element;
+      if (measurement.IsAutorefraction) {
+        Autorefraction autorefraction = ((Measurement.Autorefraction)measurement).Item;
+        Refraction refraction = autorefraction.Refraction;
+        FSharpOption<bool> use6mHorizon = autorefraction.To6m ? FSharpOption<bool>.Some(true) : null;
+        element = XmlRuntime.CreateRecord("AutoScan",
           new[] {
-            new Tuple<string, object>("device", v_21.Device),
-            new Tuple<string, object>("eye", eyeeye),
-            new Tuple<string, object>("mode", v_21.Mode),
-            new Tuple<string, object>("sph", exportDiopters(v_22.Sph)),
-            new Tuple<string, object>("cyl", exportDiopters(v_22.Cyl)),
-            new Tuple<string, object>("A", v_22.Axis),
-            new Tuple<string, object>("use6mHorizon", booleanManipulate_1) },
-          new[] { new Tuple<string, object>("CustomData", data_1) },
+            new Tuple<string, object>("device", autorefraction.Device),
+            new Tuple<string, object>("eye", eye),
+            new Tuple<string, object>("mode", autorefraction.Mode),
+            new Tuple<string, object>("sph", exportDiopters(refraction.Sph)),
+            new Tuple<string, object>("cyl", exportDiopters(refraction.Cyl)),
+            new Tuple<string, object>("A", refraction.Axis),
+            new Tuple<string, object>("use6mHorizon", use6mHorizon) },
+          new[] { new Tuple<string, object>("CustomData", customData) },
           "");
-      } else if (measureOPT.IsFocusReach) {
-        FocusReachTest v_23 = ((Measurement.FocusReach)measureOPT).Item;
-        v_20 = XmlRuntime.CreateRecord("FocusReach",
+      } else if (measurement.IsFocusReach) {
+        FocusReachTest focusReach = ((Measurement.FocusReach)measurement).Item;
+        element = XmlRuntime.CreateRecord("FocusReach",
           new[] {
-            new Tuple<string, object>("target", v_23.Target),
-            new Tuple<string, object>("eye", eyeeye),
-            new Tuple<string, object>("lensSph", exportDiopters(v_23.LensSph)),
-            new Tuple<string, object>("lensCyl", exportDiopters(v_23.LensCyl)),
-            new Tuple<string, object>("cm", v_23.Reach / 0.01M) },
-          new[] { new Tuple<string, object>("CustomData", data_1) },
+            new Tuple<string, object>("target", focusReach.Target),
+            new Tuple<string, object>("eye", eye),
+            new Tuple<string, object>("lensSph", exportDiopters(focusReach.LensSph)),
+            new Tuple<string, object>("lensCyl", exportDiopters(focusReach.LensCyl)),
+            new Tuple<string, object>("cm", focusReach.Reach / 0.01M) },
+          new[] { new Tuple<string, object>("CustomData", customData) },
           "");
-      } else if (measureOPT.IsAxialLength) {
-        AxialLengthSet v_24 = ((Measurement.AxialLength)measureOPT).Item;
-        string samples = string.Join("; ", v_24.Samples.Select(sample => PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(sample / 0.001M)));
-        v_20 = XmlRuntime.CreateRecord("AxialLength",
+      } else if (measurement.IsAxialLength) {
+        AxialLengthSet axialLength = ((Measurement.AxialLength)measurement).Item;
+        string samples = string.Join("; ", axialLength.Samples.Select(sample => PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<decimal, string>, Unit, string, string, decimal>("%g")).Invoke(sample / 0.001M)));
+        element = XmlRuntime.CreateRecord("AxialLength",
           new[] {
-            new Tuple<string, object>("device", v_24.Device),
-            new Tuple<string, object>("eye", eyeeye),
+            new Tuple<string, object>("device", axialLength.Device),
+            new Tuple<string, object>("eye", eye),
             new Tuple<string, object>("samples", samples) },
-          new[] { new Tuple<string, object>("CustomData", data_1) },
+          new[] { new Tuple<string, object>("CustomData", customData) },
           "");
       } else {
-        AcuityTest v_8 = ((Measurement.AcuityTest)measureOPT).Item;
-        Refraction v_9 = v_8.Refraction;
-        Tuple<FSharpOption<string>, FSharpOption<string>> matchValue_6 = exportAcuityResult(v_8.Result);
-        FSharpOption<bool> booleanManipulate = v_8.IsExpertTest ? FSharpOption<bool>.Some(true) : null;
+        AcuityTest acuityTest = ((Measurement.AcuityTest)measurement).Item;
+        Refraction refraction = acuityTest.Refraction;
+        Tuple<FSharpOption<string>, FSharpOption<string>> acuityResult = exportAcuityResult(acuityTest.Result);
+        FSharpOption<bool> expertTest = acuityTest.IsExpertTest ? FSharpOption<bool>.Some(true) : null;
         FSharpOption<decimal> logMAR = null;
-        v_20 = XmlRuntime.CreateRecord("AcuityTest",
+        element = XmlRuntime.CreateRecord("AcuityTest",
           new[] {
-            new Tuple<string, object>("eye", eyeeye),
-            new Tuple<string, object>("sph", exportDiopters(v_9.Sph)),
-            new Tuple<string, object>("cyl", exportDiopters(v_9.Cyl)),
-            new Tuple<string, object>("A", v_9.Axis),
+            new Tuple<string, object>("eye", eye),
+            new Tuple<string, object>("sph", exportDiopters(refraction.Sph)),
+            new Tuple<string, object>("cyl", exportDiopters(refraction.Cyl)),
+            new Tuple<string, object>("A", refraction.Axis),
             new Tuple<string, object>("logMAR", logMAR),
-            new Tuple<string, object>("acuityType", matchValue_6.Item1),
-            new Tuple<string, object>("acuityResult", matchValue_6.Item2),
-            new Tuple<string, object>("expertTest", booleanManipulate) },
-          new[] { new Tuple<string, object>("CustomData", data_1) },
+            new Tuple<string, object>("acuityType", acuityResult.Item1),
+            new Tuple<string, object>("acuityResult", acuityResult.Item2),
+            new Tuple<string, object>("expertTest", expertTest) },
+          new[] { new Tuple<string, object>("CustomData", customData) },
           "");
       }
-      xel.Add(v_20.XElement);
+      xel.Add(element.XElement);
     }
-    foreach (CustomEntryData v_33 in entry.CustomData) {
-      FSharpOption<string> data = OptionModule.Map(FSharpFunc<EyeSide, string>.FromConverter(side => side.IsRight ? "R" : "L"), v_33.Eye);
-      XmlElement value = XmlRuntime.CreateRecord("CustomEntryData",
+    foreach (CustomEntryData customEntry in entry.CustomData) {
+      FSharpOption<string> eye = OptionModule.Map(FSharpFunc<EyeSide, string>.FromConverter(side => side.IsRight ? "R" : "L"), customEntry.Eye);
+      XmlElement element = XmlRuntime.CreateRecord("CustomEntryData",
         new[] {
-          new Tuple<string, object>("eye", data),
-          new Tuple<string, object>("key", v_33.Key),
-          new Tuple<string, object>("value", v_33.Value) },
+          new Tuple<string, object>("eye", eye),
+          new Tuple<string, object>("key", customEntry.Key),
+          new Tuple<string, object>("value", customEntry.Value) },
         new Tuple<string, object>[0],
         "");
-      xel.Add(value.XElement);
+      xel.Add(element.XElement);
     }
-    string eyeeye2 = entry.DateTimeOffset.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz", System.Globalization.CultureInfo.InvariantCulture);
-    xel.SetAttributeValue(XName.Get("dateTimeOffset"), eyeeye2);
+    string dateTimeOffsetText = entry.DateTimeOffset.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz", System.Globalization.CultureInfo.InvariantCulture);
+    xel.SetAttributeValue(XName.Get("dateTimeOffset"), dateTimeOffsetText);
     return xel;
   }
   internal static XDocument exportLogToXDoc(Log log)
   {
-    Tuple<DateTimeOffset, Entry>[] tuplearray = MapModule.ToArray(log.Entries) ?? throw new ArgumentNullException("array");
-    XmlElement[] foo = Array.ConvertAll(tuplearray, v_31 => XmlElement.Create(exportEntryToXElement(v_31.Item2)));
-    XmlElement v_20 = XmlRuntime.CreateRecord("VisionLog",
+    Tuple<DateTimeOffset, Entry>[] entries = MapModule.ToArray(log.Entries) ?? throw new ArgumentNullException("array");
+    XmlElement[] entryElements = Array.ConvertAll(entries, entry => XmlElement.Create(exportEntryToXElement(entry.Item2)));
+    XmlElement logElement = XmlRuntime.CreateRecord("VisionLog",
       new[] { new Tuple<string, object>("person", log.Person), new Tuple<string, object>("formatVersion", "0.1.2") },
-      new[] { new Tuple<string, object>("Entry", foo) },
+      new[] { new Tuple<string, object>("Entry", entryElements) },
       "");
-    XElement root = v_20.XElement;
+    XElement root = logElement.XElement;
     XNamespace xsi = XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance");
     root.SetAttributeValue(XNamespace.Xmlns + "xsi", xsi);
     root.SetAttributeValue(xsi + "noNamespaceSchemaLocation", "../dat/visionlog-0.1.2.xsd");
