@@ -45,11 +45,10 @@ namespace VisionLog
             }
             set
             {
-                var builder = this;
                 if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 isExpertTest = value;
-                builder.Notify("IsExpertTest");
-                builder.reevaluate();
+                Notify("IsExpertTest");
+                reevaluate();
             }
         }
         public AcuityResultType ResultType
@@ -61,11 +60,10 @@ namespace VisionLog
             }
             set
             {
-                var builder = this;
                 if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 resultType = value;
-                builder.Notify("ResultType");
-                builder.reevaluate();
+                Notify("ResultType");
+                reevaluate();
             }
         }
         public string RawResult
@@ -77,11 +75,10 @@ namespace VisionLog
             }
             set
             {
-                var builder = this;
                 if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 rawResult = value;
-                builder.Notify("RawResult");
-                builder.reevaluate();
+                Notify("RawResult");
+                reevaluate();
             }
         }
         public OutputState<AcuityResult> ResultOutState
@@ -126,18 +123,15 @@ namespace VisionLog
         }
         internal void reevaluate()
         {
-            var flag = string.Equals(rawResult.Trim(), "");
-            FSharpOption<AcuityResult> fSharpOption;
+            var resultIsBlank = string.Equals(rawResult.Trim(), "");
             if (resultType.Tag == AcuityResultType.Tags.Undefined)
             {
-                var acuityTestBuilder = this;
-                acuityTestBuilder.resultOut = flag ? OutputState<AcuityResult>.Inactive : OutputState<AcuityResult>.NewInvalid("It is invalid to have an acuity test result without selecting a result type.");
+                resultOut = resultIsBlank ? OutputState<AcuityResult>.Inactive : OutputState<AcuityResult>.NewInvalid("It is invalid to have an acuity test result without selecting a result type.");
             }
             else
             {
-                var acuityTestBuilder1 = this;
-                var acuityTestBuilder2 = LogModule.tryReadAcuityResult(resultType, flag ? null : FSharpOption<string>.Some(rawResult));
-                acuityTestBuilder1.resultOut = acuityTestBuilder2 == null ? OutputState<AcuityResult>.NewInvalid($"Invalid acuity result for result type {resultType.ToString()}.") : OutputState<AcuityResult>.NewActive((fSharpOption = acuityTestBuilder2).Value);
+                var result = LogModule.tryReadAcuityResult(resultType, resultIsBlank ? null : FSharpOption<string>.Some(rawResult));
+                resultOut = result == null ? OutputState<AcuityResult>.NewInvalid($"Invalid acuity result for result type {resultType.ToString()}.") : OutputState<AcuityResult>.NewActive(result.Value);
             }
             builder.contents.Notify("ResultOutState");
             var outputActivity = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity, resultOut.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.merge(act1, act2));
@@ -152,10 +146,10 @@ namespace VisionLog
             }
             else
             {
-                var result = new Refraction(sph.OutOption == null ? 0.0M : sph.OutOption.Value, cyl.OutOption == null ? 0.0M : cyl.OutOption.Value, axis.OutOption);
-                var fSharpOption2 = resultOut.ToOption;
-                var result2 = fSharpOption2 != null ? fSharpOption2.Value : AcuityResult.NewNoResult(AcuityResultType.Undefined);
-                @out.State = OutputState<AcuityTest>.NewActive(new AcuityTest(result, result2, isExpertTest));
+                var refraction = new Refraction(sph.OutOption == null ? 0.0M : sph.OutOption.Value, cyl.OutOption == null ? 0.0M : cyl.OutOption.Value, axis.OutOption);
+                var resultOption = resultOut.ToOption;
+                var result = resultOption != null ? resultOption.Value : AcuityResult.NewNoResult(AcuityResultType.Undefined);
+                @out.State = OutputState<AcuityTest>.NewActive(new AcuityTest(refraction, result, isExpertTest));
             }
         }
     }

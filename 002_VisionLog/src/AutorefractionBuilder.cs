@@ -39,11 +39,10 @@ namespace VisionLog
             }
             set
             {
-                var builder = this;
                 if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
                 to6m = value;
-                builder.Notify("To6m");
-                builder.reevaluate();
+                Notify("To6m");
+                reevaluate();
             }
         }
         public ParsingBuilder<string> Device
@@ -96,13 +95,13 @@ namespace VisionLog
         }
         internal void reevaluate()
         {
-            var flag = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.merge(act1, act2));
-            if (flag.IsInvalid)
+            var activity = new List<OutputActivity> { sph.OutCell.State.Activity, cyl.OutCell.State.Activity, axis.OutCell.State.Activity }.Aggregate((OutputActivity act1, OutputActivity act2) => OutputActivity.merge(act1, act2));
+            if (activity.IsInvalid)
             {
-                var str = ((OutputActivity.Invalid)flag)._errorMessage;
+                var str = ((OutputActivity.Invalid)activity)._errorMessage;
                 @out.State = OutputState<Autorefraction>.NewInvalid(str);
             }
-            else if (flag.IsInactive)
+            else if (activity.IsInactive)
             {
                 @out.State = OutputState<Autorefraction>.Inactive;
             }

@@ -10,13 +10,13 @@ namespace VisionLog.Comparison {
         return n;
       }
       
-      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.Location, obj.Location);
-      if(noteResult < 0) {
-        return noteResult;
+      int locationResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.Location, obj.Location);
+      if(locationResult < 0) {
+        return locationResult;
       }
       
-      if(noteResult > 0) {
-        return noteResult;
+      if(locationResult > 0) {
+        return locationResult;
       }
       
       int measurementsResult;
@@ -46,9 +46,9 @@ namespace VisionLog.Comparison {
       }
       
       comparer = LanguagePrimitives.GenericComparer;
-      FSharpList<string> leftTags = @this.Comments;
-      FSharpList<string> rightTags = obj.Comments;
-      return leftTags.CompareTo(rightTags, comparer);
+      FSharpList<string> leftComments = @this.Comments;
+      FSharpList<string> rightComments = obj.Comments;
+      return leftComments.CompareTo(rightComments, comparer);
     }
     
     internal static int CompareEntriesWithComparer(System.Collections.IComparer comp, VisionLog.Entry @this, VisionLog.Entry objTemp, int n, Microsoft.FSharp.Core.Unit unitVar) {
@@ -56,13 +56,13 @@ namespace VisionLog.Comparison {
         return n;
       }
       
-      int noteResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.Location, objTemp.Location);
-      if(noteResult < 0) {
-        return noteResult;
+      int locationResult = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.Location, objTemp.Location);
+      if(locationResult < 0) {
+        return locationResult;
       }
       
-      if(noteResult > 0) {
-        return noteResult;
+      if(locationResult > 0) {
+        return locationResult;
       }
       
       int measurementsResult;
@@ -89,9 +89,9 @@ namespace VisionLog.Comparison {
         return customResult;
       }
       
-      FSharpList<string> leftTags = @this.Comments;
-      FSharpList<string> rightTags = objTemp.Comments;
-      return leftTags.CompareTo(rightTags, comp);
+      FSharpList<string> leftComments = @this.Comments;
+      FSharpList<string> rightComments = objTemp.Comments;
+      return leftComments.CompareTo(rightComments, comp);
     }
   }
 }
