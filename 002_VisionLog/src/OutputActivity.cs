@@ -116,12 +116,10 @@ namespace VisionLog
                 int num2 = obj.Tag;
                 if (num == num2)
                 {
-                    OutputActivity outputActivity = this;
-                    if (outputActivity != null && outputActivity.Tag == 2)
+                    if (this.Tag == 2)
                     {
                         OutputActivity.Invalid invalid = (OutputActivity.Invalid)this;
                         OutputActivity.Invalid invalid2 = (OutputActivity.Invalid)obj;
-                        IComparer genericComparer = LanguagePrimitives.GenericComparer;
                         // Two Invalid values order by the ordinal character codes of their
                         // messages, so casing matters; equal tags guarantee obj is also Invalid,
                         // which makes the cast valid.
@@ -139,8 +137,7 @@ namespace VisionLog
         {
             // The cast throws InvalidCastException when obj is not an OutputActivity; a null obj
             // passes through and sorts as smaller.
-            OutputActivity outputActivity = (OutputActivity)obj;
-            return this.CompareTo(outputActivity);
+            return this.CompareTo((OutputActivity)obj);
         }
 
         /// <summary>
@@ -179,8 +176,7 @@ namespace VisionLog
         [global::Microsoft.FSharp.Core.CompilationArgumentCounts(new int[] { 1, 1 })]
         public static OutputActivity merge(OutputActivity a1, OutputActivity a2)
         {
-            OutputActivity outputActivity = a1;
-            switch (outputActivity != null ? outputActivity.Tag : 0)
+            switch (a1 != null ? a1.Tag : 0)
             {
                 case 2:
                 {
@@ -202,14 +198,13 @@ namespace VisionLog
                 }
                 case 1:
                 {
-                    OutputActivity outputActivity2 = a2;
                     // An Inactive a1 with an invalid a2 passes a2's message on.
-                    if (outputActivity2 != null && outputActivity2.Tag == 2)
+                    if (a2 != null && a2.Tag == 2)
                     {
                         OutputActivity.Invalid invalid3 = (OutputActivity.Invalid)a2;
                         return OutputActivity.NewInvalid(invalid3._errorMessage);
                     }
-                    if (outputActivity2 != null && outputActivity2.Tag == 1)
+                    if (a2 != null && a2.Tag == 1)
                     {
                         return OutputActivity.Inactive;
                     }
@@ -271,8 +266,7 @@ namespace VisionLog
                 int num = 0;
                 if (!(this is OutputActivity.Invalid))
                 {
-                    OutputActivity outputActivity = this;
-                    return (outputActivity != null) ? outputActivity.Tag : 0;
+                    return this.Tag;
                 }
                 OutputActivity.Invalid invalid = (OutputActivity.Invalid)this;
                 num = 2;
@@ -299,17 +293,16 @@ namespace VisionLog
         /// </summary>
         public bool Equals(object obj, IEqualityComparer comp)
         {
-            OutputActivity outputActivity = this;
-            if (outputActivity != null)
+            if (this != null)
             {
-                OutputActivity outputActivity2 = obj as OutputActivity;
-                if (outputActivity2 != null)
+                OutputActivity other = obj as OutputActivity;
+                if (other != null)
                 {
-                    int tag = outputActivity.Tag;
-                    int tag2 = outputActivity2.Tag;
+                    int tag = this.Tag;
+                    int tag2 = other.Tag;
                     if (tag == tag2)
                     {
-                        return !(outputActivity is OutputActivity.Invalid) || string.Equals(((OutputActivity.Invalid)outputActivity)._errorMessage, ((OutputActivity.Invalid)outputActivity2)._errorMessage);
+                        return !(this is OutputActivity.Invalid) || string.Equals(((OutputActivity.Invalid)this)._errorMessage, ((OutputActivity.Invalid)other)._errorMessage);
                     }
                 }
                 return false;
