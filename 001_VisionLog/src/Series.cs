@@ -124,8 +124,7 @@ namespace VisionLog
                 switch ((m.Tag)) {
                     case Measurement.Tags.AcuityTest:
                     {
-                        Measurement.AcuityTest _ = (Measurement.AcuityTest)m;
-                        AcuityTest test = _.item;
+                        AcuityTest test = ((Measurement.AcuityTest)m).item;
                         DateTimeOffset time = x.DateTimeOffset;
                         DataPoint pt = new DataPoint(time, (test.Refraction.SphericalEquivalent - epsilon) * 1M, acuityTestError);
                         if (test.IsExpertTest) acuityTests.Add(pt);
@@ -133,16 +132,14 @@ namespace VisionLog
                     }
                     case Measurement.Tags.Autorefraction:
                     {
-                        Measurement.Autorefraction _ = (Measurement.Autorefraction)m;
-                        Autorefraction ar = _.item;
+                        Autorefraction ar = ((Measurement.Autorefraction)m).item;
                         decimal score = ar.To6m ? ar.Refraction.SphericalEquivalent - epsilon : ar.Refraction.SphericalEquivalent;
                         autorefractions.Add(new DataPoint(x.DateTimeOffset, score * 1M, autorefractorError));
                         break;
                     }
                     case Measurement.Tags.FocusReach:
                     {
-                        Measurement.FocusReach _ = (Measurement.FocusReach)m;
-                        FocusReachTest test = _.item;
+                        FocusReachTest test = ((Measurement.FocusReach)m).item;
                         decimal score = test.LensSph + (0.5M * test.LensCyl);
                         decimal comparableScore = score - 1.0M / test.Reach;
                         focusReaches.Add(new DataPoint(x.DateTimeOffset, comparableScore * 1M, focusReachError));
@@ -150,8 +147,7 @@ namespace VisionLog
                     }
                     case Measurement.Tags.AxialLength:
                     {
-                        Measurement.AxialLength _ = (Measurement.AxialLength)m;
-                        AxialLengthSet al = _.item;
+                        AxialLengthSet al = ((Measurement.AxialLength)m).item;
                         decimal score = median(al.Samples) / 0.001M;
                         axialLengths.Add(new DataPoint(x.DateTimeOffset, score, axialLengthError));
                         break;

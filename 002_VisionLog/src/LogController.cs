@@ -126,23 +126,18 @@ namespace VisionLog
             if (this != null)
             {
                 int num = 0;
-                int num2 = -1640531527;
-                int num3 = ((global::System.Collections.IStructuralEquatable)this.content).GetHashCode(comp);
-                num = num2 + (num3 + ((num << 6) + (num >> 2)));
-                int num4 = -1640531527;
-                string s = this.filename;
+                num = -1640531527 + (((global::System.Collections.IStructuralEquatable)this.content).GetHashCode(comp) + ((num << 6) + (num >> 2)));
                 int num5;
-                if (s != null)
+                if (this.filename != null)
                 {
-                    string text = s;
-                    num5 = (text.GetHashCode());
+                    num5 = this.filename.GetHashCode();
                 }
                 else
                 {
-                    num5 = (0);
+                    num5 = 0;
                 }
 
-                num = num4 + (num5 + ((num << 6) + (num >> 2)));
+                num = -1640531527 + (num5 + ((num << 6) + (num >> 2)));
                 return num;
             }
             else
@@ -219,10 +214,9 @@ namespace VisionLog
             {
                 if (obj != null)
                 {
-                    VisionLog.KnownLogFolderFile knownLogFolderFile = obj;
-                    if (string.Equals(this.filename, knownLogFolderFile.filename))
+                    if (string.Equals(this.filename, obj.filename))
                     {
-                        return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<global::Microsoft.FSharp.Core.FSharpResult<global::Microsoft.FSharp.Core.Unit, string>>(this.content, knownLogFolderFile.content);
+                        return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<global::Microsoft.FSharp.Core.FSharpResult<global::Microsoft.FSharp.Core.Unit, string>>(this.content, obj.content);
                     }
                     else
                     {
@@ -286,9 +280,8 @@ namespace VisionLog
 
         public void Rescan()
         {
-            VisionLog.LogFolder obj = this;
-            if (global::System.Threading.Volatile.Read(ref obj.initState) < 1) { global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit(); } else { }
-            obj.rescan();
+            if (global::System.Threading.Volatile.Read(ref this.initState) < 1) { global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit(); } else { }
+            this.rescan();
         }
 
         event global::System.ComponentModel.PropertyChangedEventHandler global::System.ComponentModel.INotifyPropertyChanged.PropertyChanged
@@ -513,8 +506,7 @@ namespace VisionLog
                 }
                 else
                 {
-                    global::Microsoft.FSharp.Core.FSharpOption<a> obj2 = obj;
-                    return global::Microsoft.FSharp.Core.FSharpResult<a, string>.NewOk(obj2.Value);
+                    return global::Microsoft.FSharp.Core.FSharpResult<a, string>.NewOk(obj.Value);
                 }
             }
         }
