@@ -774,7 +774,7 @@ namespace VisionLog
             public override global::Microsoft.FSharp.Core.FSharpResult<global::System.TimeSpan, string> Invoke(string raw)
             {
                 string s = raw.Trim();
-                global::System.TimeSpan offset = global::System.TimeSpan.FromHours(14d);
+                global::System.TimeSpan maxOffset = global::System.TimeSpan.FromHours(14d);
                 string wholeStr = s.StartsWith("+") ? s.Remove(0, 1) : s;
                 global::System.TimeSpan timespan;
                 bool parsed = global::System.TimeSpan.TryParse(wholeStr, out timespan);
@@ -782,7 +782,7 @@ namespace VisionLog
                 {
                     return global::Microsoft.FSharp.Core.FSharpResult<global::System.TimeSpan, string>.NewError("TimeSpan parsing failed.");
                 }
-                else if (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericGreaterThanIntrinsic<global::System.TimeSpan>(timespan.Duration(), offset))
+                else if (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericGreaterThanIntrinsic<global::System.TimeSpan>(timespan.Duration(), maxOffset))
                 {
                     return global::Microsoft.FSharp.Core.FSharpResult<global::System.TimeSpan, string>.NewError("Absolute time zone offset too large.");
                 }

@@ -130,9 +130,8 @@ namespace VisionLog
             return (obj != null) ? (-1) : 0;
           else if (obj != null)
           {
-            int thatTag = obj._tag;
             int num1 = this._tag;
-            int num2 = thatTag;
+            int num2 = obj._tag;
             if (num1 == num2)
             {       
                 // The tags are equal here, so both objects are the same case and the casts in each

@@ -119,21 +119,21 @@ namespace VisionLog
             var xs2 = xs.TailOrNull;
             while (xs2 != null) {
                 var x = xs.HeadOrDefault;
-                decimal epsilon = 1M / 6M;
+                decimal sixMetreVergence = 1M / 6M;
                 Measurement m = x.Measurement;
                 switch ((m.Tag)) {
                     case Measurement.Tags.AcuityTest:
                     {
                         AcuityTest test = ((Measurement.AcuityTest)m).item;
                         DateTimeOffset time = x.DateTimeOffset;
-                        DataPoint pt = new DataPoint(time, (test.Refraction.SphericalEquivalent - epsilon) * 1M, acuityTestError);
+                        DataPoint pt = new DataPoint(time, (test.Refraction.SphericalEquivalent - sixMetreVergence) * 1M, acuityTestError);
                         if (test.IsExpertTest) acuityTests.Add(pt);
                         break;
                     }
                     case Measurement.Tags.Autorefraction:
                     {
                         Autorefraction ar = ((Measurement.Autorefraction)m).item;
-                        decimal score = ar.To6m ? ar.Refraction.SphericalEquivalent - epsilon : ar.Refraction.SphericalEquivalent;
+                        decimal score = ar.To6m ? ar.Refraction.SphericalEquivalent - sixMetreVergence : ar.Refraction.SphericalEquivalent;
                         autorefractions.Add(new DataPoint(x.DateTimeOffset, score * 1M, autorefractorError));
                         break;
                     }

@@ -338,7 +338,7 @@ public static partial class Xml
     FSharpOption<string> dateTimeLocal = null;
     FSharpOption<DateTimeOffset> dateTimeOffset = FSharpOption<DateTimeOffset>.Some(entry.DateTimeOffset);
     FSharpOption<string> location = entry.Location;
-    XmlElement r = XmlRuntime.CreateRecord("Entry",
+    XmlElement entryElement = XmlRuntime.CreateRecord("Entry",
       new[] {
         new Tuple<string, object>("dateTimeLocal", dateTimeLocal),
         new Tuple<string, object>("dateTimeOffset", dateTimeOffset),
@@ -351,7 +351,7 @@ public static partial class Xml
         new Tuple<string, object>("CustomEntryData", new XmlElement[0]),
         new Tuple<string, object>("Comment", new string[0]) },
       "");
-    XElement xel = r.XElement;
+    XElement xel = entryElement.XElement;
     foreach (string s in entry.Comments) {
       xel.Add(new XElement(XName.Get("Comment"), s));
     }
